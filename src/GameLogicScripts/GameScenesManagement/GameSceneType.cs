@@ -1,0 +1,12 @@
+namespace GameLogicScripts.GameScenesManagement
+{
+    /// <summary>
+    /// Core is the default value of an unset scene type.
+    /// </summary>
+    public enum GameSceneType
+    {
+        Core,
+        GameLevel,
+        GlobalWorld,
+    }
+}

@@ -1,0 +1,31 @@
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
+
+namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD
+{
+	/// <summary>
+	/// Subscribes in the constructor, so each instance must have ManualDestroy called, or the
+	/// broadcaster keeps a reference to it.
+	/// </summary>
+	public class UiPlayerFullScreenPanelsController : UiPanelsControllerBase, IUiEventSubscriber
+	{
+		public UiPlayerFullScreenPanelsController()
+		{
+			UiEventsBroadcaster.Instance.Subscribe(UiEventType.ShowUiView, this);
+		}
+
+		public void ReceiveUiEvent(UiEventBase uiEvent)
+		{
+		
+		}
+
+		protected override void OnManualUpdate(float deltaTime)
+		{
+		
+		}
+
+		protected override void OnManualDestroy()
+		{
+			UiEventsBroadcaster.Instance.Unsubscribe(UiEventType.ShowUiView, this);
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects
+{
+    public enum SurfaceState
+    {
+        Brick,
+        WithHoles,
+        Putty,
+        Wallpaper,
+        Paint,
+        Tile,
+        Laminat,
+        Carpet,
+    }
+}

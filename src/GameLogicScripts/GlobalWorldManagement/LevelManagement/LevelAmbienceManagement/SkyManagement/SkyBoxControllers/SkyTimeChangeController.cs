@@ -1,0 +1,55 @@
+using UnityEngine;
+
+namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.LevelAmbienceManagement.SkyManagement.SkyBoxControllers
+{
+    /// <summary>
+    /// Finds the single TOD_Sky in the scene; when none is present SkyController stays null and
+    /// weather turns itself off.
+    /// </summary>
+    public class SkyTimeChangeController
+    {
+        public TOD_Sky SkyController;
+
+        public GameObject SkyboxCamera;
+
+        private const float HOURS_IN_ONE_DAY = 24f;
+
+        private LevelAmbienceManager _levelAmbienceManager;
+
+
+        private float _cyclePercentSmooth;
+
+        public SkyTimeChangeController(LevelAmbienceManager levelAmbienceManager)
+        {
+            _levelAmbienceManager = levelAmbienceManager;
+            
+
+            InitializeSkyController();
+        }
+
+
+        private void InitializeSkyController()
+        {
+            SkyController = Object.FindObjectOfType<TOD_Sky>();
+            if (SkyController != null)
+            {
+                Camera camera = SkyController.gameObject.GetComponentInChildren<Camera>();
+                if (camera != null)
+                {
+                    SkyboxCamera = camera.gameObject;
+                }
+
+                // Every level starts with the sky clock at noon, whatever the game time is.
+                SkyController.Cycle.Hour = 12f;
+            }
+        }
+
+        public void ManualUpdate(float deltaTime)
+        {
+        }
+
+        public void ManualDestroy()
+        {
+        }
+    }
+}

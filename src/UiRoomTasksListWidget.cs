@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UiRoomTasksListWidget : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
