@@ -1,6 +1,5 @@
 using System;
 using CoreScripts.DataManagement.SaveLoadManagement;
-using CoreScripts.DataManagement.SaveLoadManagement.ComponentSavers;
 using CoreScripts.DataManagement.SaveLoadManagement.SaveSystem;
 using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTimeManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.SoundAmbienceManagement;

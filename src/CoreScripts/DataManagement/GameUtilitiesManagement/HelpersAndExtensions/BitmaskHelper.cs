@@ -1,9 +1,9 @@
 namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions
 {
-    public class BitmaskHelper {
+    public static class BitmaskHelper {
         #region Methods
 
-        public static bool IsSet(int flags, int flag) {
+        public static bool IsSet(this int flags, int flag) {
             // True if any bit of flag is set, not all of them. For example, flags 0b0101 and flag
             // 0b0110 give true.
             int areAttributesSet = (int) (flags & (int) (flag));

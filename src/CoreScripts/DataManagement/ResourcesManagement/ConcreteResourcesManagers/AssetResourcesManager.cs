@@ -158,7 +158,7 @@ namespace CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManage
 			return null;
 		}
 
-		public static GameObject InstantiateFromReferenceScaleSaving(string prefabName, GameObject parent)
+		public static GameObject InstantiateFromReferenceScaleSaving(string prefabName, GameObject parent = null)
 		{
 			if (Paths.ContainsKey(prefabName))
 			{
@@ -291,7 +291,7 @@ namespace CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManage
 		}
 
 		/// <returns>empty gameObject</returns>
-		public static GameObject CreateEmptyGameObject(string nameOfGameObject, Transform parent)
+		public static GameObject CreateEmptyGameObject(string nameOfGameObject, Transform parent = null)
 		{
 			var loadedGameObject  = new GameObject();
 			// With a null or empty name, Unity's default name is kept.

@@ -122,7 +122,7 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers
         {
             switch (tooltipType)
             {
-                case UiTooltipType.TestTooltip:
+                case UiTooltipType.ItemHolderTooltip:
                     return UIbaseTooltip.CreateTooltip(tooltipType, dataModel, showParams, _tooltipsRoot );
                 
                 // Types without a case return null.

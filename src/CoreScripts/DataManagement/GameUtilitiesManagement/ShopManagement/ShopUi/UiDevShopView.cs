@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
-using GameLogicScripts.GameDataManagement.ModelsData;
+using GameLogicScripts.GameDataManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
 using UnityEngine;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement;
-using GameLogicScripts.GlobalWorldManagement.GlobalWorldController;
+using GameLogicScripts.GlobalWorldManagement;
 
 namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi.CurrentWorkUi
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameLogicScripts.GlobalWorldManagement.DataViewManagement;
 
 
 namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement

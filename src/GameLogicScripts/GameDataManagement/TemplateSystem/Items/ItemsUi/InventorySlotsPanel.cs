@@ -59,7 +59,7 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemsUi
 
 			for (var i = 0; i < SlotsCount; i++)
 			{
-				var slotGameObject = SlotsGrid.gameObject.AddChildFromReference("InventorySlot");
+				var slotGameObject = AssetResourcesManager.AddChildFromReference(SlotsGrid.gameObject, "InventorySlot");
 				slotGameObject.name = "Slot_" + i;
 
 			    var slotViewController = slotGameObject.GetComponent<ItemHolderSlotViewController>();

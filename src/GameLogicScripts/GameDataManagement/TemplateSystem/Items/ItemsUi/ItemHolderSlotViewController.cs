@@ -232,7 +232,7 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemsUi
 
 			switch (baseMessage.MessageType)
 			{
-				case (BaseEventBusMessage.EventBusMessageType.ItemHolderSelectedUpdate):
+				case (Topic.ItemHolderSelected):
                     var itemHolderSelectedMessage = baseMessage as ItemHolderSelectedMessage;
 					if (itemHolderSelectedMessage != null)
 					    Background.color = (!itemHolderSelectedMessage.SelectedItemHolder.Equals(this) ? UnselectedColor : SelectedColor);
@@ -285,7 +285,7 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemsUi
 	            tooltipParams.Add("TooltipModel", ItemHolder);
 	            // The root widget's world position is passed under the key "parentLocalCorners".
 	            tooltipParams.Add("parentLocalCorners", MainRoot.GetComponent<UIWidget>().cachedTransform.position);
-	            _showedTooltip = GameManager.Instance.DisplayManager.ShowTooltip(UiTooltipType.ItemInventorySlot, tooltipParams);
+	            _showedTooltip = GameManager.Instance.DisplayManager.ShowTooltip(UiTooltipType.ItemHolderTooltip, tooltipParams);
 	        }
 	    }
 

@@ -3,11 +3,9 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusCo
 using CoreScripts.DataManagement.SaveLoadManagement;
 using CoreScripts.DataManagement.SaveLoadManagement.SaveSystem;
 using GameLogicScripts.GameDataManagement.TemplateSystem;
-using GameLogicScripts.GameDataManagement.TemplateSystem.DataManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerViewComponents;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects.Dirt;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects
@@ -53,7 +51,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
 
             var currentLocationManager = GlobalWorldController.Instance.EntityManager.PlayerController.CurrentLocationManager;
-            if (currentLocationManager.CurrentLocationType == LocationType.Home)
+            if (currentLocationManager.CurrentLocationType == LocationType.RealtyHouse)
             {
                 var currentHouse = currentLocationManager.PlayerRealtyController.GetCurrentPlayerHouse();
 

@@ -98,7 +98,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             
             Dictionary<string, WallSaveModel> wallsSaveModels = new Dictionary<string, WallSaveModel>();
             // _saveModel and its lists must be non-null here.
-            for (int i = 0; i < _saveModel.WallSaveModels.Count; i++)
+            for (int i = 0; i < _saveModel.WallSaveModels.size; i++)
             {
                 wallsSaveModels[_saveModel.WallSaveModels[i].UniqueId] = _saveModel.WallSaveModels[i];
             }
@@ -118,7 +118,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
             
             Dictionary<string, FloorSaveModel> floorSaveModels = new Dictionary<string, FloorSaveModel>();
-            for (int i = 0; i < _saveModel.FloorSaveModels.Count; i++)
+            for (int i = 0; i < _saveModel.FloorSaveModels.size; i++)
             {
                 floorSaveModels[_saveModel.FloorSaveModels[i].UniqueId] = _saveModel.FloorSaveModels[i];
             }
@@ -138,7 +138,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
             
             Dictionary<string, CeilingSaveModel> ceilingSaveModels = new Dictionary<string, CeilingSaveModel>();
-            for (int i = 0; i < _saveModel.CeilingSaveModels.Count; i++)
+            for (int i = 0; i < _saveModel.CeilingSaveModels.size; i++)
             {
                 ceilingSaveModels[_saveModel.CeilingSaveModels[i].UniqueId] = _saveModel.CeilingSaveModels[i];
             }
@@ -217,7 +217,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
             
             // Garbage has no surface id and is restored under the room itself.
-            for (int i = 0, count = _saveModel.GarbageSaveModels.Count; i < count; i++)
+            for (int i = 0, count = _saveModel.GarbageSaveModels.size; i < count; i++)
             {
                 CreateGarbage(_saveModel.GarbageSaveModels[i]);
             }

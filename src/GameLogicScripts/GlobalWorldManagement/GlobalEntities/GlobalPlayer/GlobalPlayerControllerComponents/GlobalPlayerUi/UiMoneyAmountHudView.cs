@@ -1,7 +1,6 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using CoreScripts.DisplayManagement;
-using CoreScripts.DisplayManagement.DisplayIntermediates.DisplayViewer;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
 using UnityEngine;
 

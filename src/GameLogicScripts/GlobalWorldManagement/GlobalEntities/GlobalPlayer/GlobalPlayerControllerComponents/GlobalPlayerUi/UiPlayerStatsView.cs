@@ -1,7 +1,6 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
-using CoreScripts.DisplayManagement.UiManagement.UiViewHelpScripts;
 using DG.Tweening;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerStats;
 using UnityEngine;

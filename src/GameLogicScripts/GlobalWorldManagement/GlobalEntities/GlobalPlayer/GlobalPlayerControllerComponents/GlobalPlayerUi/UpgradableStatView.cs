@@ -1,4 +1,3 @@
-using GameDataManagement.TemplateSystem.Items.ItemConfiguration;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerStats;
 using UnityEngine;

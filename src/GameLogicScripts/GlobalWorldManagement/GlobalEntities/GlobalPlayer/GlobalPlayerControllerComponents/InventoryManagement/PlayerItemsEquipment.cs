@@ -1,6 +1,5 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.ModelViewEvent;
-using GameLogicScripts.GameDataManagement.ScreensManagement.Screens.InventoryScreenManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.InventoryManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderManagement;

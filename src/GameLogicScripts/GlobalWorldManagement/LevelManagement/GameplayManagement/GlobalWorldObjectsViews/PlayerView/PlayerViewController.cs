@@ -134,7 +134,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         public void LockMovement(bool enableLock)
         {
-            PlayerMovementController.LockState = enableLock == true ? PlayerLockState.FullLock : PlayerLockState.Unlock;
+            PlayerMovementController.LockState = enableLock == true ? PlayerLockState.FullLock : PlayerLockState.NotLocked;
         }
         
         public void PlaceOnDefaultPosition()

@@ -1,5 +1,4 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController.Events;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.EventBusMessages;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;

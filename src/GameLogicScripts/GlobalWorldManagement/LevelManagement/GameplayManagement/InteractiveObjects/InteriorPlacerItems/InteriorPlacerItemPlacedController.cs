@@ -1,5 +1,4 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController.Events;
 using CoreScripts.SoundManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;

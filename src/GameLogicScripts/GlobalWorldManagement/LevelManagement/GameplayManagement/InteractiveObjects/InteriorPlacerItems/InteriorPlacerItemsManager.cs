@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController.Events;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions.WorkWithFiles;
 using CoreScripts.DataManagement.SaveLoadManagement;
 using CoreScripts.DataManagement.SaveLoadManagement.SaveSystem;

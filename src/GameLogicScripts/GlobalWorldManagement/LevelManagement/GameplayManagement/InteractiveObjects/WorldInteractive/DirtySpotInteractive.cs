@@ -2,14 +2,16 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.Evaluators;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
-using GameLogicScripts.GameDataManagement.SingleDataManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerAnimationControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive
 {
+    /// <summary>
+    /// The collider is required so the spot can be found and hit as an interactive object.
+    /// </summary>
+    [RequireComponent(typeof(Collider))]
     public partial class DirtySpotInteractive : MonoBehaviour, IBaseWorldInteractiveObject
     {
         /// <summary>

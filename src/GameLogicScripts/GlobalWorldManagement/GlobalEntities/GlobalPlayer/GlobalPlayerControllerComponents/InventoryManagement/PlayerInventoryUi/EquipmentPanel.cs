@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemsUi;
-using GameLogicScripts.GlobalWorldManagement.MainGameLogicManager;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.InventoryManagement.PlayerInventoryUi

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
-using CoreScripts.DataManagement.ResourcesManagement.GameResources;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.InventoryManagement;

@@ -72,7 +72,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         {
             // Clicks are ignored while disabled, even though the buttons may still be reached
             // before the view hides them.
-            if (WidgetState == PlayerInventoryRightButtonBlockState.Disabled)
+            if (WidgetState == PlayerInventoryRightButtonBlockState.Empty)
             {
                 return;
             }

@@ -1,8 +1,6 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
-using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers.InstantiationManager;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
-using GameLogicScripts.GameDataManagement.UiElementAppearingAnimation;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 using UnityEngine;
 

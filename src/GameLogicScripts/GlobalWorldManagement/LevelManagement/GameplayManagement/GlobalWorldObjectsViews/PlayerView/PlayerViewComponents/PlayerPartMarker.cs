@@ -1,4 +1,3 @@
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.StaticGameObjectsMarkers;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerViewComponents

@@ -28,7 +28,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         /// The default layerMask -5 is every layer except bit 2, because -5 in two's complement
         /// clears only that bit.
         /// </summary>
-        public bool RaycastInCenterCameraIgnorePlayer(out RaycastHit hitInfo, float dist, int layerMask = -5, QueryTriggerInteraction triggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public bool RaycastInCenterCameraIgnorePlayer(out RaycastHit hitInfo, float dist = 5f, int layerMask = -5, QueryTriggerInteraction triggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             var cam = _playerCameraFxController.PlayerCamera.GetCamera();
             if (cam != null)

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using CoreScripts.DataManagement.GameUtilitiesManagement.EventsHandling;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using CoreScripts.DisplayManagement;

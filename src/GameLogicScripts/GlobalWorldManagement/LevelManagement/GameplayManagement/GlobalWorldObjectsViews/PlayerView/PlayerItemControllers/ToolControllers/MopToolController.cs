@@ -1,8 +1,5 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
-using CoreScripts.DataManagement.ModificationsManagement.ConcreteModifications.LevelModifications.StaticValuesContainers;
-using CoreScripts.DataManagement.PersistModelsManagement.ModelsParts.Levels.LevelModelParts;
 using CoreScripts.SoundManagement;
-using GameLogicScripts.CommonComponents.CommonUi.CommonIndicators;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive.InteractiveTypes;

@@ -1,7 +1,6 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
-using GameLogicScripts.GameDataManagement.TemplateSystem.PlayerEquipment.Tools;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.ObjectPooling;
 using UnityEngine;

@@ -1,14 +1,8 @@
 using System.Collections.Generic;
 using CoreScripts.DataManagement.GameUtilitiesManagement;
-using CoreScripts.DataManagement.GameUtilitiesManagement.GooglePlayManagement;
-using CoreScripts.DataManagement.GameUtilitiesManagement.TimeManagement;
-using CoreScripts.Debugger;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
-using CoreScripts.MessagingSystem.BaseMessagingClasses;
-using CoreScripts.MessagingSystem.BaseMessagingClasses.Analytics;
 using GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
-using GameLogicScripts.GameDataManagement.TemplateSystem.Items.Weapon.BaseWeapon;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi;
 
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.NonPersistentGameplayDataStoring;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD
 {

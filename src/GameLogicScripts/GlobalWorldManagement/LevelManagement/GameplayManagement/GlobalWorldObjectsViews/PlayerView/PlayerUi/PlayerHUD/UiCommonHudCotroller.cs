@@ -2,7 +2,7 @@ using System;
 
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 
-using CoreScripts.DisplayManagement.DisplayManager;
+using CoreScripts.DisplayManagement;
 using HighlightingSystem;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 

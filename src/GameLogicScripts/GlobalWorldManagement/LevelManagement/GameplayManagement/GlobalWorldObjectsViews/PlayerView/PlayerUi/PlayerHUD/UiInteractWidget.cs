@@ -2,7 +2,6 @@ using System;
 
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjects;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD

@@ -1,4 +1,3 @@
-using CoreScripts.DataManagement.GameUtilitiesManagement.TimeManagement;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
 using GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
