@@ -79,7 +79,7 @@ namespace GameLogicScripts
         }
         public void ContinueLoadingGame()
         {
-            _gameLogicStateMachine.GoTo<GameLogicContinueGameInitState>();
+            _gameLogicStateMachine.Activate();
         }
 
         public void StartNewGame()
@@ -313,11 +313,11 @@ namespace GameLogicScripts
 
         public MainGameLogicStateMachine(MonoBehaviour mainObject) : base(mainObject)
         {
+            OnStateChanged += OnStateChangedHandler;
         }
 
         public override void Activate()
         {
-            OnStateChanged += OnStateChangedHandler;
             // Activation always begins by continuing a saved game.
             GoTo<GameLogicContinueGameInitState>();
         }

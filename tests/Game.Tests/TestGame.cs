@@ -1,11 +1,16 @@
 using System;
 using System.IO;
+using System.Threading;
+using CoreScripts;
+using GameLogicScripts;
+using Host;
 using UnityEngine;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// One temporary persistentDataPath for the test process; each test starts the engine anew.
+    /// One temporary persistentDataPath for the test process; each test starts the engine anew, and Boot starts the
+    /// game as the host does.
     /// </summary>
     public static class TestGame
     {
@@ -15,6 +20,30 @@ namespace Game.Tests
         {
             Environment.SetEnvironmentVariable(Application.DataPathVariable, DataFolder);
             Engine.Reset();
+        }
+
+        /// <summary>Boots the game from the startup scene and runs frames until the local level state.</summary>
+        public static GameManager Boot()
+        {
+            NewEngine();
+            var game = StartupScene.Create();
+            for (var i = 0; i < 2000 && !InLevel(); i++)
+                Engine.RunFrame();
+            return game;
+        }
+
+        public static bool InLevel()
+        {
+            return MainGameLogicManager.Instance != null &&
+                   MainGameLogicManager.Instance.GetCurrentGameState() == GameState.GameLogicLocalLevelState;
+        }
+
+        /// <summary>Quits as the player does and waits for the save files written on the thread pool.</summary>
+        public static void Quit()
+        {
+            Engine.Quit();
+            SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
+            Thread.Sleep(200);
         }
     }
 }

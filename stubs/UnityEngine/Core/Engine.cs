@@ -72,7 +72,16 @@ namespace UnityEngine
             var actions = EndOfFrameActions.ToArray();
             EndOfFrameActions.Clear();
             foreach (var action in actions)
-                action();
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             RunCoroutines(true);
             foreach (var pending in PendingDestroy.Where(p => p.Value <= Time.time).ToArray())
             {

@@ -179,9 +179,6 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         public int TotalSecondsPlayed;
         public PlayerInventorySaveModel PlayerInventory;
 
-        /// <summary>
-        /// TotalSecondsPlayed is written by GetSerializedJson but not read here.
-        /// </summary>
         public PlayerSaveModel(JSONObject jsonObj)
         {
             PlayerPosition = MyJsonHelper.GetVector3Field(jsonObj, "PlayerPosition");
@@ -189,6 +186,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
             PlayerGameLocation = MyJsonHelper.GetStringField(jsonObj, "PlayerGameLocation");
             LocalPosition = MyJsonHelper.GetVector3Field(jsonObj, "LocalPosition");
             LocalRotation = MyJsonHelper.GetVector3Field(jsonObj, "LocalRotation");
+            TotalSecondsPlayed = MyJsonHelper.GetIntField(jsonObj, "TotalSecondsPlayed");
 
             PlayerInventory = new PlayerInventorySaveModel(jsonObj["PlayerInventory"]);
         }
