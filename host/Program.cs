@@ -4,6 +4,8 @@
 using System.Globalization;
 using System.Threading;
 using CoreScripts;
+using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
+using GameLogicScripts;
 using UnityEngine;
 
 namespace Host
@@ -14,8 +16,16 @@ namespace Host
         {
             var seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : float.PositiveInfinity;
             StartupScene.Create();
+            var state = (GameState)(-1);
             while (!Engine.QuitRequested && Time.time < seconds)
+            {
                 Engine.RunFrame();
+                if (MainGameLogicManager.Instance != null && MainGameLogicManager.Instance.GetCurrentGameState() != state)
+                {
+                    state = MainGameLogicManager.Instance.GetCurrentGameState();
+                    Debug.Log("Game state: " + state + " at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s");
+                }
+            }
             Engine.Quit();
             // The save files are written on the thread pool; the player's process lives until they are done.
             SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
@@ -32,7 +42,9 @@ namespace Host
         {
             Object.Instantiate(Resources.Load<GameObject>("Startup/UiRoot")).name = "UiRoot";
             Object.Instantiate(Resources.Load<GameObject>("Startup/SceneServices")).name = "SceneServices";
-            return new GameObject("GameManager").AddComponent<GameManager>();
+            var gameManager = new GameObject("GameManager");
+            gameManager.AddComponent<DontDestroyObject>();
+            return gameManager.AddComponent<GameManager>();
         }
     }
 }

@@ -1,3 +1,4 @@
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.ModelViewEvent;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.SoundManagement;
@@ -18,6 +19,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         public PlayerWorldInteractionController  WorldInteractionController { get; protected set; }
         public PlayerEquipmentViewController  PlayerEquipmentViewController { get; private set; }
         public PlayerRoomController PlayerRoomController { get; private set; }
+        public PlayerRespawnController PlayerRespawnController { get; private set; }
         
         public bool Initialized { get; private set; }
 
@@ -43,6 +45,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             
             PlayerControls = new PlayerControlsAdapter(this);
             PlayerControls.ConnectToControlsInput();
+            
+            PlayerRespawnController = new PlayerRespawnController(this);
             
             // PlaceOnDefaultPosition overrides the position restored from GlobalPlayer in
             // LinkToGlobalPlayer, so a fresh view always starts at the location's respawn point.
@@ -154,6 +158,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             WorldInteractionController.ManualDestroy();
             PlayerCameraFxController.ManualDestroy();
             PlayerControls.DisconnectFromControlsInput();
+            EventBus.Instance.Unsubscribe(Topic.PlayerEvents, PlayerRespawnController);
 
             Destroy(gameObject);
         }

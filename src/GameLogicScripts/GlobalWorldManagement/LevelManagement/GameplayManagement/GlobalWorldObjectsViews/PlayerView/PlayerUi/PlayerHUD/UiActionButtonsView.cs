@@ -37,6 +37,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         protected override void OnInitialize()
         {
+            _resourceIncomeWidgetView.Initialize();
             _useButtonRight.Initialize(this);
             _useButton.Initialize(this);
             _inventoryButton.Initialize(this);

@@ -25,6 +25,13 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         private Coroutine _fadeCoroutine;
 
+        protected override void OnInitialize()
+        {
+            UiEventsBroadcaster.Instance.Subscribe(UiEventType.OnItemDrop, this);
+            UiEventsBroadcaster.Instance.Subscribe(UiEventType.OnItemAdd, this);
+            UiEventsBroadcaster.Instance.Subscribe(UiEventType.ShowLogText, this);
+        }
+
         private void SetItem(ItemBase addedItem, int amount)
         {
             // A new pop-up restarts the timer, so the latest item stays visible for its full time.
@@ -89,6 +96,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         private void OnDestroy()
         {
+            UiEventsBroadcaster.Instance.Unsubscribe(UiEventType.OnItemDrop, this);
+            UiEventsBroadcaster.Instance.Unsubscribe(UiEventType.OnItemAdd, this);
+            UiEventsBroadcaster.Instance.Unsubscribe(UiEventType.ShowLogText, this);
             if (_fadeCoroutine != null)
             {
                 StopCoroutine(_fadeCoroutine);
