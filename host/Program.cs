@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Threading;
 using CoreScripts;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
+using CoreScripts.DisplayManagement;
 using GameLogicScripts;
 using UnityEngine;
 
@@ -17,13 +18,20 @@ namespace Host
             var seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : float.PositiveInfinity;
             StartupScene.Create();
             var state = (GameState)(-1);
+            Object screen = null;
             while (!Engine.QuitRequested && Time.time < seconds)
             {
                 Engine.RunFrame();
+                var at = " at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s";
+                if (DisplayManager.Instance != null && DisplayManager.Instance.GetCurrentScreenView() != screen)
+                {
+                    screen = DisplayManager.Instance.GetCurrentScreenView();
+                    Debug.Log("Screen: " + (screen != null ? screen.name : "none") + at);
+                }
                 if (MainGameLogicManager.Instance != null && MainGameLogicManager.Instance.GetCurrentGameState() != state)
                 {
                     state = MainGameLogicManager.Instance.GetCurrentGameState();
-                    Debug.Log("Game state: " + state + " at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s");
+                    Debug.Log("Game state: " + state + at);
                 }
             }
             Engine.Quit();

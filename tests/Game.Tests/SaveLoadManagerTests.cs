@@ -26,6 +26,8 @@ namespace Game.Tests
         public void SaveGameMessageWritesEachDirtyComponentToItsAesFileAndReadsItBack()
         {
             TestGame.NewEngine();
+            var file = Path.Combine(Application.persistentDataPath, "common_component_player.kgs");
+            File.Delete(file);
             new HardCurrency();
             var manager = new GameObject("SaveLoad").AddComponent<SaveLoadManager>();
             manager.Initialize();
@@ -34,7 +36,6 @@ namespace Game.Tests
 
             EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGame"));
 
-            var file = Path.Combine(Application.persistentDataPath, "common_component_player.kgs");
             string readBack = string.Empty;
             for (var i = 0; i < 100 && readBack.Length == 0; i++)
             {

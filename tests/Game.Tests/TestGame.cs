@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using CoreScripts;
 using GameLogicScripts;
@@ -18,8 +19,22 @@ namespace Game.Tests
 
         public static void NewEngine()
         {
+            WaitForSaveWrites();
             Environment.SetEnvironmentVariable(Application.DataPathVariable, DataFolder);
             Engine.Reset();
+            ForgetSingletons();
+        }
+
+        /// <summary>
+        /// A new boot is a new process for the game: its singletons (static fields of their own class's type) start
+        /// empty again.
+        /// </summary>
+        private static void ForgetSingletons()
+        {
+            foreach (var type in typeof(GameManager).Assembly.GetTypes())
+                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral && !type.IsGenericTypeDefinition)
+                        field.SetValue(null, null);
         }
 
         /// <summary>Boots the game from the startup scene and runs frames until the local level state.</summary>
@@ -41,7 +56,13 @@ namespace Game.Tests
         /// <summary>Quits as the player does and waits for the save files written on the thread pool.</summary>
         public static void Quit()
         {
+            WaitForSaveWrites();
             Engine.Quit();
+            WaitForSaveWrites();
+        }
+
+        private static void WaitForSaveWrites()
+        {
             SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
             Thread.Sleep(200);
         }

@@ -14,6 +14,7 @@ namespace CoreScripts.InputManagement
     private MouseInputController _mouseInputController;
     private KeyboardInputController _keyboardInputController;
     private TouchScreenInputController _touchScreenInputController;
+    private GamepadInputController _gamepadInputController;
 
     public InputManager ()
     {
@@ -27,23 +28,23 @@ namespace CoreScripts.InputManagement
       _mouseInputController = new MouseInputController ();
       _keyboardInputController = new KeyboardInputController ();
       _touchScreenInputController = new TouchScreenInputController ();
+      _gamepadInputController = new GamepadInputController ();
     }
 
     /// <summary>
-    /// Only the touch controller is stepped each frame; mouse and keyboard get no per-frame update
-    /// here.
+    /// The touch, keyboard and gamepad controllers are stepped each frame; the mouse gets no
+    /// per-frame update here.
     /// </summary>
     public void ManualUpdate (float deltaTime)
     {
       _touchScreenInputController.ManualUpdate(deltaTime);
+      _keyboardInputController.ManualUpdate(deltaTime);
+      _gamepadInputController.ManualUpdate(deltaTime);
     }
 
-    /// <summary>
-    /// Always returns null, so callers must handle a missing gamepad.
-    /// </summary>
     public GamepadInputController GetGamepadInput ()
     {
-      return null;
+      return _gamepadInputController;
     }
 
     public TouchScreenInputController GetTouchScreenInput ()

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Input (engine not available here): no device is attached, so keys are up, there are
-// no touches and the mouse stays at 0; a test may set key and touch states with SetKey and SetTouches.
+// no touches and the mouse stays at 0; a test may set key, touch, button and axis states with SetKey, SetTouches,
+// SetButton and SetAxis.
 namespace UnityEngine
 {
     using System.Collections.Generic;
@@ -13,6 +14,8 @@ namespace UnityEngine
         }
 
         private static readonly Dictionary<KeyCode, KeyState> Keys = new Dictionary<KeyCode, KeyState>();
+        private static readonly Dictionary<string, KeyState> Buttons = new Dictionary<string, KeyState>();
+        private static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         private static Touch[] _touches = new Touch[0];
         private static bool _touchScreen;
 
@@ -28,6 +31,35 @@ namespace UnityEngine
                 state = new KeyState();
                 Keys[key] = state;
             }
+            Set(state, pressed);
+        }
+
+        /// <summary>
+        /// For tests: presses or releases a virtual button of the input settings (such as a
+        /// gamepad's "Joystick A"); GetButtonDown or GetButtonUp is true during the next frame.
+        /// </summary>
+        public static void SetButton(string buttonName, bool pressed)
+        {
+            KeyState state;
+            if (!Buttons.TryGetValue(buttonName, out state))
+            {
+                state = new KeyState();
+                Buttons[buttonName] = state;
+            }
+            Set(state, pressed);
+        }
+
+        /// <summary>
+        /// For tests: the value an axis of the input settings (such as a gamepad stick's) reports
+        /// from now on.
+        /// </summary>
+        public static void SetAxis(string axisName, float value)
+        {
+            Axes[axisName] = value;
+        }
+
+        private static void Set(KeyState state, bool pressed)
+        {
             if (state.Held == pressed)
                 return;
             state.Held = pressed;
@@ -93,24 +125,27 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// No gamepad or virtual buttons: never pressed.
+        /// No gamepad or virtual buttons: never pressed, unless a test sets one.
         /// </summary>
         public static bool GetButtonDown(string buttonName)
         {
-            return false;
+            KeyState state;
+            return Buttons.TryGetValue(buttonName, out state) && state.Held && ChangedThisFrame(state);
         }
 
         public static bool GetButtonUp(string buttonName)
         {
-            return false;
+            KeyState state;
+            return Buttons.TryGetValue(buttonName, out state) && !state.Held && ChangedThisFrame(state);
         }
 
         /// <summary>
-        /// No sticks or wheel: every axis rests at 0.
+        /// No sticks or wheel: every axis rests at 0, unless a test sets one.
         /// </summary>
         public static float GetAxis(string axisName)
         {
-            return 0f;
+            float value;
+            return Axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
         /// <summary>

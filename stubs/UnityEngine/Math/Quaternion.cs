@@ -107,13 +107,13 @@ namespace UnityEngine
             float dot = Mathf.Clamp(Vector3.Dot(from, to), -1f, 1f);
             if (dot < -0.999999f)
             {
-                // Opposite directions: half a turn about any axis at right angles to from.
-                Vector3 axis = Vector3.Cross(Vector3.right, from);
-                if (axis.sqrMagnitude < 1e-6f)
-                {
-                    axis = Vector3.Cross(Vector3.up, from);
-                }
-                return AngleAxis(180f, axis);
+                // Opposite directions: half a turn about an axis at right angles to from, chosen as
+                // Unity's does (Moller-Hughes): the world axis least along from, crossed with from, so
+                // left to right turns about up.
+                Vector3 a = Mathf.Abs(from.x) < Mathf.Abs(from.y)
+                    ? (Mathf.Abs(from.x) < Mathf.Abs(from.z) ? Vector3.right : Vector3.forward)
+                    : (Mathf.Abs(from.y) < Mathf.Abs(from.z) ? Vector3.up : Vector3.forward);
+                return AngleAxis(180f, Vector3.Cross(a, from));
             }
             Vector3 cross = Vector3.Cross(from, to);
             // Half-angle construction: (cross, 1 + dot) normalized.

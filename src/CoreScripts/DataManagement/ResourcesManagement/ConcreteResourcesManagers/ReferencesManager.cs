@@ -38,6 +38,7 @@ namespace CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManage
 			ReferenceName.Add(ReferencesNames.HousesData, "HousesData");
 			ReferenceName.Add(ReferencesNames.WorkQuestsData, "WorkQuestsData");
 			ReferenceName.Add(ReferencesNames.GameLocationsData, "GameLocationsData");
+			ReferenceName.Add(ReferencesNames.GameWorldTimeData, "GameWorldTimeData");
 
 			// Loading happens before Instance is set, so Instance never exposes a half-filled
 			// table.

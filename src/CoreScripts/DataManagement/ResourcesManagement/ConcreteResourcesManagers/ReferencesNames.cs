@@ -15,5 +15,6 @@ namespace CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManage
         HousesData,
         WorkQuestsData,
         GameLocationsData,
+        GameWorldTimeData,
     }
 }

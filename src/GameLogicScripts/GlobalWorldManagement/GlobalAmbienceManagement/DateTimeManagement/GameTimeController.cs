@@ -1,5 +1,6 @@
 using System;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.EventBusMessages;
 using UnityEngine;
 
@@ -23,6 +24,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTi
         
         private DayState _currentDayState;
         private MonthData _currentMonthData;
+        private GameWorldTimeData _gameWorldTimeData;
         private bool _initialized;
 
         /// <summary>
@@ -51,6 +53,10 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTi
         /// </summary>
         public GameTimeController()
         {
+            _gameWorldTimeData = new GameWorldTimeData(new JSONObject(ReferencesManager.Instance.GetReference(ReferencesNames.GameWorldTimeData)));
+            _fullCycleTime = _gameWorldTimeData.CommonGameCycleTime;
+            _daysInYear = _gameWorldTimeData.DaysInYear;
+
             if (Instance != null)
             {
                 Debug.LogError("Attempt of creating secong Game Time Controller");
@@ -63,6 +69,8 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTi
 
         private void InitializeDefaultSettings()
         {
+            _currentCycleTime = _gameWorldTimeData.StartGameCycleTime;
+            _currentDay = _gameWorldTimeData.StartGameDay;
         }
 
         public void ManualUpdate(float deltaTime)
@@ -192,6 +200,19 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTi
         {
             if(!_initialized)
                 return;
+
+            foreach (MonthData monthData in _gameWorldTimeData.MonthsData)
+            {
+                if (_currentDay >= monthData.StartDay && _currentDay <= monthData.EndDay)
+                {
+                    _currentMonthData = monthData;
+                    MonthName = monthData.Name;
+                    MonthDay = _currentDay - monthData.StartDay + 1;
+                    DayTemp = monthData.DayTemp;
+                    NightTemp = monthData.NightTemp;
+                    return;
+                }
+            }
         }
 
         /// <summary>

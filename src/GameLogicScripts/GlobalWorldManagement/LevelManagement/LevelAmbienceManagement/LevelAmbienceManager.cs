@@ -92,6 +92,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.LevelAmbienceMa
             {
                 AmbientSoundManager.ManualDestroy();
             }
+
+            NatureAmbienceManager.ManualDestroy();
             
             EventBus.Instance.Unsubscribe(Topic.GameTimeStateUpdate, this);
         }

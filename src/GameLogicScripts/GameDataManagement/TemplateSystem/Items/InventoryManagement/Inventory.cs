@@ -239,6 +239,7 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.InventoryMana
         private void NotifyChanged()
         {
             _inventoryOwner?.OnInventoryChange(this);
+            Publish("OnInventoryChange");
         }
         /// <summary>
         /// Only adds slots; a newSize at or below the current count adds nothing but still notifies
@@ -246,11 +247,11 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.InventoryMana
         /// </summary>
         public void ExpandInventory(int newSize)
         {
-            // Slots added here are not subscribed, unlike those made in the constructors, so their
-            // item changes do not reach OnNewMessage.
             for (var i = newSize - _slots.Count; i > 0; i--)
             {
-                    _slots.Add(new ItemHolderSlot(this));
+                    ItemHolderSlot itemHolder = new ItemHolderSlot(this);
+                    itemHolder.Subscribe(this);
+                    _slots.Add(itemHolder);
             }
             NotifyChanged();
         }
@@ -292,8 +293,9 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.InventoryMana
                         var slot = _slots[slotIndex];
                         if (slot.IsFree())
                         {
-                            slot.SetItem(currentSlot.GetItem());
+                            var movedHolder = currentSlot.GetItem();
                             currentSlot.SetItem(ItemHolder.ItemHolderNull);
+                            slot.SetItem(movedHolder);
                             break;
                         }
                         else

@@ -235,7 +235,7 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemsUi
 				case (Topic.ItemHolderSelected):
                     var itemHolderSelectedMessage = baseMessage as ItemHolderSelectedMessage;
 					if (itemHolderSelectedMessage != null)
-					    Background.color = (!itemHolderSelectedMessage.SelectedItemHolder.Equals(this) ? UnselectedColor : SelectedColor);
+					    Background.color = (!itemHolderSelectedMessage.SelectedItemHolder.Equals(ItemHolderSlot) ? UnselectedColor : SelectedColor);
 					break;
 			}
 		}

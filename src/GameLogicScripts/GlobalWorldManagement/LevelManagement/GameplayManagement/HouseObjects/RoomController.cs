@@ -157,6 +157,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                 Ceilings[i].SetParentRoom(this);
             }
             
+            _inRoomPlacers = new List<InteriorPlacer>(GetComponentsInChildren<InteriorPlacer>());
+            for (int i = 0; i < _inRoomPlacers.Count; i++)
+            {
+                _inRoomPlacers[i].SetParentRoom(this);
+            }
+            
             // Saved dirt is grouped by SurfaceId so each group is rebuilt on its own surface mesh.
             // Ceilings are never searched.
             Dictionary<string, List<DirtySpotSaveModel>> dirtySpotsSaveModels = new Dictionary<string, List<DirtySpotSaveModel>>();
@@ -288,6 +294,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         public void SpawnFurnitureInRoom(Dictionary<string, int> spawnData)
         {
+            // The counts are spent on a copy: the dictionary is the template's own.
+            spawnData = new Dictionary<string, int>(spawnData);
             foreach (FloorController floorController in Floors)
             {
                 PlaceFurniture(floorController, spawnData);
@@ -656,8 +664,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             
             // Each pass spends one unit of the current id's count. An id is removed when its count
             // is used up or is not positive, so the loop always ends. The caller's spawnList is
-            // decremented in place, but only down to 1, because the last unit removes the id
-            // without writing 0 back.
+            // decremented in place, so the next floor gets only what is left.
             while (ids.Count > 0)
             {
                 string entityId = ids[0];
@@ -665,11 +672,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                 if (spawnList.ContainsKey(entityId) && spawnList[entityId] > 0)
                 {
                     newItemCount = spawnList[entityId] - 1;
-                    if (newItemCount > 0)
-                    {
-                        spawnList[entityId] = newItemCount;
-                    }
-                    else
+                    spawnList[entityId] = newItemCount;
+                    if (newItemCount <= 0)
                     {
                         ids.Remove(entityId);
                     }

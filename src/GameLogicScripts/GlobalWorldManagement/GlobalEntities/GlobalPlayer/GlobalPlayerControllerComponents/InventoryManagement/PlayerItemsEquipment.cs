@@ -83,12 +83,14 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         /// </summary>
         public PlayerItemsEquipment(PlayerItemsEquipmentSaveModel playerItemsEquipmentSaveModel)
         {
-            // Slots built from a save model are not subscribed here, unlike the slots built in the
-            // default constructor, so they do not call back into this object.
             _mopSlot = new ItemHolderSlot(playerItemsEquipmentSaveModel.MopSlotSaveModel);
+            _mopSlot.Subscribe(this);
             _pdaSlot = new ItemHolderSlot(playerItemsEquipmentSaveModel.PdaSlotSaveModel);
+            _pdaSlot.Subscribe(this);
             _paintRollerSlot = new ItemHolderSlot(playerItemsEquipmentSaveModel.PaintRollerSlotSaveModel);
+            _paintRollerSlot.Subscribe(this);
             _puttyKnifeSlot = new ItemHolderSlot(playerItemsEquipmentSaveModel.PuttyKnifeSlotSlotSaveModel);
+            _puttyKnifeSlot.Subscribe(this);
 
             // The vacuum cleaner is not part of the save model, so it is always recreated at level
             // 1 on load, whatever level it had before.

@@ -1,3 +1,4 @@
+using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTimeManagement;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.LevelAmbienceManagement.SkyManagement.SkyBoxControllers
@@ -46,6 +47,13 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.LevelAmbienceMa
 
         public void ManualUpdate(float deltaTime)
         {
+            if (SkyController == null)
+            {
+                return;
+            }
+
+            _cyclePercentSmooth = GameTimeController.Instance.GetDayNightCycleSmoothPercent();
+            SkyController.Cycle.Hour = _cyclePercentSmooth * HOURS_IN_ONE_DAY;
         }
 
         public void ManualDestroy()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.ModelViewEvent;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemsUi;
 using UnityEngine;
@@ -8,7 +9,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
     /// <summary>
     /// Ui for clothing slots
     /// </summary>
-    public class EquipmentPanel : UiBasePanelView
+    public class EquipmentPanel : UiBasePanelView, IModelViewSubscriber
     {
         [SerializeField] private ItemHolderSlotViewController _hatSlotView = null;
         [SerializeField] private ItemHolderSlotViewController _vestSlotView = null;
@@ -37,6 +38,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         {
             GlobalPlayerController globalPlayerController = MainGameLogicManager.Instance.GlobalWorldController.EntityManager.PlayerController;
             _equipmentInventory = globalPlayerController.InventoryController.PlayerInventory.ClothingEquipment;
+            _equipmentInventory.Subscribe(this);
             
             _hatSlotView.Initialize();
             _hatSlotView.SetItemHolderSlot(_equipmentInventory.GetHatSlot());
@@ -55,6 +57,12 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
             CheckEquipmentSlots();
         }
         
+        public void OnNewMessage(IModelViewEventBroadcaster model, string type, object body = null)
+        {
+            if (type == "OnEquipmentChange")
+                OnInventoryChanged();
+        }
+
         private void OnInventoryChanged()
         {
             CheckEquipmentSlots();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.ModelViewEvent;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
@@ -14,7 +15,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
     /// Panel showing the player's inbox inventory as a scrolling grid, with one slot view for each
     /// inventory slot.
     /// </summary>
-    public class PlayerInboxPanel : UiBasePanelView
+    public class PlayerInboxPanel : UiBasePanelView, IModelViewSubscriber
     {
         [SerializeField]
         UIGrid _slotsGrid;
@@ -66,8 +67,15 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         void SetInventory(Inventory inboxInventory)
         {
             _inboxInventory = inboxInventory;
+            _inboxInventory.Subscribe(this);
             RoundSlotViewsCountToInventory();
             UpdateSlotViews();
+        }
+
+        public void OnNewMessage(IModelViewEventBroadcaster model, string type, object body = null)
+        {
+            if (type == "OnInventoryChange")
+                OnInventoryChange();
         }
 
         void OnInventoryChange()

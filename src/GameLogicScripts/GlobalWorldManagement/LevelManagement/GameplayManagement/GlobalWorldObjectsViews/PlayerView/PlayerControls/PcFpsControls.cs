@@ -76,8 +76,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         }
 
         /// <summary>
-        /// Called once per held key per pass. W and S assign, while A and D add, so the result
-        /// depends on key order: W processed after A would drop the sideways part.
+        /// Called once per held key per pass; each key adds its direction.
         /// </summary>
         public void OnKeyboardKeyStayPressed(KeyCode keyCode)
         {
@@ -88,11 +87,11 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             if (keyCode == KeyCode.W)
             {
-                _moveDirection = Vector2.up;
+                _moveDirection += Vector2.up;
             }
             else if (keyCode == KeyCode.S)
             {
-                _moveDirection = Vector2.down;
+                _moveDirection += Vector2.down;
             }
             else if (keyCode == KeyCode.A)
             {

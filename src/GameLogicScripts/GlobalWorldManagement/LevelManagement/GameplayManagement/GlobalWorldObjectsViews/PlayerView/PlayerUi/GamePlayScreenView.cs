@@ -7,8 +7,9 @@ using UnityEngine;
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi
 {
 	/// <summary>
-	/// Gameplay HUD screen: owns three plain-object HUD controllers and drives their updates and
-	/// teardown by hand.
+	/// Gameplay HUD screen: owns three plain-object HUD controllers and drives their teardown by
+	/// hand. The panels they show sit on this screen, whose panel loop updates them, so only the
+	/// full-screen controller is updated here.
 	/// </summary>
 	public class GamePlayScreenView : UiBaseScreenView
 	{
@@ -35,8 +36,6 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		protected override void OnManualUpdate(float deltaTime)
 		{
 			_playerFullScreenPanels.ManualUpdate(deltaTime);
-			_commonHud.ManualUpdate(deltaTime);
-			_controlsHud.ManualUpdate(deltaTime);
 		}
 
 		/// <summary>

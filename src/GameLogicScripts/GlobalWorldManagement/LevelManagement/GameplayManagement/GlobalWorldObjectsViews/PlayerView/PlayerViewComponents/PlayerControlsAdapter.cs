@@ -87,6 +87,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
     {
       InputManager.Instance.GetTouchScreenInput().ConnectToTouchScreen(_screenMovementJoystick);
       InputManager.Instance.GetKeyboardInput().ConnectToKeyboard(_fpsControls);
+      InputManager.Instance.GetGamepadInput().ConnectToGamepad(this);
       
       UiEventsBroadcaster.Instance.Subscribe(UiEventType.UiButtonClicked, this);
       UiEventsBroadcaster.Instance.Subscribe(UiEventType.UiButtonPressed, this);
@@ -94,9 +95,10 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
     public void DisconnectFromControlsInput()
     {
-      // Passing null detaches the touch and keyboard controllers from the input sources.
+      // Passing null detaches the touch, keyboard and gamepad controllers from the input sources.
       InputManager.Instance.GetTouchScreenInput().ConnectToTouchScreen(null);
       InputManager.Instance.GetKeyboardInput().ConnectToKeyboard(null);
+      InputManager.Instance.GetGamepadInput().ConnectToGamepad(null);
 
       UiEventsBroadcaster.Instance.Unsubscribe(UiEventType.UiButtonClicked, this);
       UiEventsBroadcaster.Instance.Unsubscribe(UiEventType.UiButtonPressed, this);

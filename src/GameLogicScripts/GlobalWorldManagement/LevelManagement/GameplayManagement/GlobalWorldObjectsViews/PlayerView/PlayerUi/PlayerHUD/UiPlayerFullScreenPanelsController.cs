@@ -15,7 +15,11 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
 		public void ReceiveUiEvent(UiEventBase uiEvent)
 		{
-		
+			// A "custom_panel" in the show parameters names the panel to show in place of the host panel.
+			var message = (GameDataManagement.CommonGameUi.ConcreteUiEvents.ShowUiPanelMessage) uiEvent;
+			object customPanel = null;
+			message.ShowParams?.TryGetValue("custom_panel", out customPanel);
+			CoreScripts.DisplayManagement.DisplayManager.Instance.ShowPanelView(customPanel as string ?? message.PanelName, message.ShowParams);
 		}
 
 		protected override void OnManualUpdate(float deltaTime)

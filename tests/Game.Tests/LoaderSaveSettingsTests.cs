@@ -1,0 +1,234 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using CoreScripts;
+using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions.WorkWithFiles;
+using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
+using CoreScripts.DataManagement.SaveLoadManagement;
+using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
+using CoreScripts.DisplayManagement;
+using CoreScripts.SoundManagement;
+using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
+using GameLogicScripts;
+using GameLogicScripts.GameDataManagement.CommonGameUi;
+using GameLogicScripts.GlobalWorldManagement;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LoaderSaveSettingsTests : System.IDisposable
+    {
+        private static readonly string PlayerFile = Path.Combine(TestGame.DataFolder, "common_component_player.kgs");
+
+        public void Dispose()
+        {
+            Settle();
+            PlayerPrefs.DeleteKey("SavedGameSettings");
+            PlayerPrefs.Save();
+            Localization.language = "English";
+        }
+
+        /// <summary>Waits for the save files being written on the thread pool.</summary>
+        private static void Settle()
+        {
+            SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
+            Thread.Sleep(100);
+        }
+
+        private static void DeletePlayerFile()
+        {
+            Settle();
+            File.Delete(PlayerFile);
+        }
+
+        private static void SettleAndQuit()
+        {
+            Settle();
+            TestGame.Quit();
+        }
+
+        private static void Click(GameObject go) => UIEventListener.Get(go).onClick(go);
+
+        private static T Find<T>() where T : Object => Object.FindObjectsOfType<T>().Single();
+
+        /// <summary>Starts the game as the host does and stops on the loader, before the 3 s auto-continue.</summary>
+        private static LoaderScreen BootToLoader()
+        {
+            TestGame.NewEngine();
+            StartupScene.Create();
+            Engine.RunFrames(2);
+            return Find<LoaderScreen>();
+        }
+
+        private static SettingsManager Settings => GameManager.Instance.DataManager.ResourcesManager.SettingsManager;
+
+        /// <summary>Opens the PDA panel as the PDA tool does and clicks its settings tab.</summary>
+        private static UiSettingsView OpenPdaSettings()
+        {
+            var pda = DisplayManager.Instance.ShowPanelView("PlayerPdaPanel");
+            Click(pda.transform.Find("Tabs/SettingsButton").gameObject);
+            return Find<UiSettingsView>();
+        }
+
+        private static void RunUntilLevel()
+        {
+            for (var i = 0; i < 400 && !TestGame.InLevel(); i++)
+                Engine.RunFrame();
+            Assert.True(TestGame.InLevel());
+        }
+
+        [Fact]
+        public void LoaderStartNewGameConfirmedStartsFromTheDefaults()
+        {
+            TestGame.Boot();
+            var player = GlobalWorldController.Instance.EntityManager.PlayerController;
+            Assert.True(player.InventoryController.PlayerInventory.AddItem("mop_level_1", 1));
+            HardCurrency.Instance.WriteMoney(55, 10);
+            SettleAndQuit();
+
+            var otherLocationFile = Path.Combine(TestGame.DataFolder, "suburban_house_house_manager.kgs");
+            File.WriteAllText(otherLocationFile, "");
+            var loader = BootToLoader();
+            Click(loader.StartNewGameButton);
+            Engine.RunSeconds(4);
+            Assert.Equal(GameState.GameLogicInitializationState, MainGameLogicManager.Instance.GetCurrentGameState());
+            Click(Find<UiConfirmDialogView>().ConfirmButton);
+            RunUntilLevel();
+
+            player = GlobalWorldController.Instance.EntityManager.PlayerController;
+            Assert.Equal(0, player.InventoryController.PlayerInventory.GetAmountResourceByName("mop_level_1"));
+            Assert.Equal(708888888, HardCurrency.Instance.GetMoneyAmount());
+            Assert.Equal("default_player_house", player.CurrentLocation.Name);
+            Assert.False(File.Exists(otherLocationFile));
+        }
+
+        [Fact]
+        public void LoaderResetSettingsRestoresDefaultGraphicsSavesThemAndContinuesAfterTheWarning()
+        {
+            TestGame.Boot();
+            Settings.CurrentPreset.GraphicsSettings.ShadowsQuality = 0;
+            Settings.CurrentPreset.GraphicsSettings.UseFpsLimit = false;
+            Settings.SaveSettings();
+            SettleAndQuit();
+
+            var loader = BootToLoader();
+            Click(loader.ResetSettingsButton);
+            Engine.RunSeconds(4);
+            Assert.Equal(GameState.GameLogicInitializationState, MainGameLogicManager.Instance.GetCurrentGameState());
+            Assert.Contains("\"shadows\":3", PlayerPrefs.GetString("SavedGameSettings"));
+            Assert.Contains("\"use_fps_limit\":true", PlayerPrefs.GetString("SavedGameSettings"));
+            Click(Find<UiWarningDialogView>().CancelButton);
+            RunUntilLevel();
+            Assert.Equal(ShadowResolution.VeryHigh, QualitySettings.shadowResolution);
+        }
+
+        [Fact]
+        public void PdaSettingsSaveAppliesTheChangesAndTheNextBootReadsThemBack()
+        {
+            TestGame.Boot();
+            Settings.CurrentPreset.GraphicsSettings.Reset();
+            var view = OpenPdaSettings();
+            foreach (var button in new[] { "MusicButton", "SoundButton", "ShadowsButton", "SensitivityButton", "LanguageSelector", "SaveButton" })
+                Click(view.transform.Find(button).gameObject);
+
+            SoundManager.Instance.SoundSources.Mixer.GetFloat("MusicVolume", out var music);
+            SoundManager.Instance.SoundSources.Mixer.GetFloat("SoundVolume", out var sound);
+            Assert.Equal(-80f, music);
+            Assert.Equal(-80f, sound);
+            Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+            Assert.Equal("Russian", Localization.language);
+            SettleAndQuit();
+
+            TestGame.Boot();
+            var preset = Settings.CurrentPreset;
+            Assert.True(preset.MuteMusic && preset.MuteSounds);
+            Assert.Equal(0, preset.GraphicsSettings.ShadowsQuality);
+            Assert.Equal(4f, preset.ControlSensivity);
+            Assert.Equal("Russian", Localization.language);
+        }
+
+        [Fact]
+        public void LevelSavesEvery30SecondsOnPauseAndOnQuitButNotWhileASceneLoads()
+        {
+            TestGame.Boot();
+            DeletePlayerFile();
+            Engine.RunSeconds(25);
+            Assert.False(File.Exists(PlayerFile));
+            Engine.RunSeconds(6);
+            Assert.True(File.Exists(PlayerFile));
+
+            DeletePlayerFile();
+            Engine.Pause(true);
+            Assert.True(File.Exists(PlayerFile));
+
+            DeletePlayerFile();
+            MainGameLogicManager.Instance.LoadNewScene("PlayerHouseScene");
+            Engine.Pause(true);
+            Assert.False(File.Exists(PlayerFile));
+
+            RunUntilLevel();
+            DeletePlayerFile();
+            TestGame.Quit();
+            Assert.True(File.Exists(PlayerFile));
+        }
+
+        [Fact]
+        public void ALoggedErrorShowsInTheErrorsLogOpenedFromTheOptionsView()
+        {
+            TestGame.Boot();
+            Debug.LogWarning("test warning for the log");
+            Debug.LogError("test error for the log");
+            var options = (UiIngameOptionsView)DisplayManager.Instance.ShowDialogView("IngameOptionsView");
+            Click(options.ErrorsButton.gameObject);
+            Engine.RunFrames(1);
+
+            Assert.Contains("Error: test error for the log", Find<UiErrorsLogPanel>().ErrorsLabel.text);
+            Assert.DoesNotContain("test warning", Find<UiErrorsLogPanel>().ErrorsLabel.text);
+            Assert.Empty(Object.FindObjectsOfType<UiIngameOptionsView>());
+        }
+
+        [Fact]
+        public void CancellingTheNewGameDialogContinuesTheSavedGame()
+        {
+            TestGame.Boot();
+            HardCurrency.Instance.WriteMoney(77, 10);
+            SettleAndQuit();
+
+            Click(BootToLoader().StartNewGameButton);
+            Click(Find<UiConfirmDialogView>().CancelButton);
+            RunUntilLevel();
+            Assert.Equal(77, HardCurrency.Instance.GetMoneyAmount());
+        }
+
+        [Fact]
+        public void StoredSettingsWithoutGraphicsFallBackToTheDefaultPresetAndTheLanguageCycleWraps()
+        {
+            TestGame.NewEngine();
+            PlayerPrefs.SetString("SavedGameSettings", "{\"mute_music\":true,\"CurrentLanguage\":\"Polish\"}");
+            PlayerPrefs.Save();
+            TestGame.Boot();
+            Assert.False(Settings.CurrentPreset.MuteMusic);
+            Assert.Equal("English", Settings.CurrentPreset.CurrentLanguage);
+
+            Settings.CurrentPreset.CurrentLanguage = "Polish";
+            var selector = OpenPdaSettings().transform.Find("LanguageSelector");
+            Assert.Equal("Flag_Poland", selector.Find("Flag").GetComponent<UISprite>().spriteName);
+            Click(selector.gameObject);
+            Assert.Equal("English", Localization.language);
+            Assert.Equal("Flag_UsEng", selector.Find("Flag").GetComponent<UISprite>().spriteName);
+        }
+
+        [Fact]
+        public void AnOldSaveInPlayerPrefsIsReadAndMovedIntoItsFile()
+        {
+            TestGame.NewEngine();
+            PlayerPrefs.SetString("common_component_old", AES.Encrypt("{\"a\":1}", "pass"));
+            Assert.Equal("{\"a\":1}", FileReadWriteSaveHelper.Instance.ReadDataFromFile("common_component_old", "pass"));
+            Assert.False(PlayerPrefs.HasKey("common_component_old"));
+            Settle();
+            Assert.Equal("{\"a\":1}", FileReadWriteSaveHelper.Instance.ReadDataFromFile("common_component_old", "pass"));
+        }
+    }
+}
