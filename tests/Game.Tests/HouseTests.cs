@@ -6,8 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.InputManagement;
-using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTimeManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects;
@@ -141,10 +139,6 @@ namespace Game.Tests
         {
             if (fresh && Directory.Exists(TestGame.DataFolder))
                 Directory.Delete(TestGame.DataFolder, true);
-            // Statics outlive Engine.Reset in one test process, where a real start has none: the game's
-            // guarded singletons would refuse the new boot's instances.
-            InputManager.Instance = null;
-            typeof(GameTimeController).GetProperty("Instance").SetValue(null, null);
             TestHouse.BuildWhenNextSceneLoads(livingRoomFloors);
             TestGame.Boot();
             // Lets the rooms' delayed RoomInitialized message go out.

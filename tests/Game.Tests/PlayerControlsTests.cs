@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using System.Reflection;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DisplayManagement;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi;
-using CoreScripts.InputManagement;
 using GameLogicScripts.GameDataManagement.CommonGameUi;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
@@ -33,10 +31,6 @@ namespace Game.Tests
                 Input.SetAxis(axis, 0f);
             Input.SetButton("Joystick A", false);
             Input.SetTouches();
-            // Plain statics live on from an earlier boot in this process; a new player process starts without them.
-            InputManager.Instance = null;
-            foreach (var bus in new[] { typeof(EventBus), typeof(UiEventsBroadcaster) })
-                bus.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             TestGame.Boot();
             var player = LevelManager.Instance.GameplayManager.Player;
             var floor = new GameObject("Floor").AddComponent<BoxCollider>();
@@ -211,18 +205,7 @@ namespace Game.Tests
         {
             var player = Boot();
             var home = player.CachedTransform.position;
-            System.Func<UiIngameOptionsView> options = () =>
-            {
-                var view = new GameObject("IngameOptions").AddComponent<UiIngameOptionsView>();
-                foreach (var name in new[] { "CloseWindowButton", "SaveButton", "ErrorsButton", "OptionsButton", "ExitButton", "RespawnButton" })
-                {
-                    var button = new GameObject(name).AddComponent<UiButtonController>();
-                    button.transform.parent = view.transform;
-                    typeof(UiIngameOptionsView).GetField(name).SetValue(view, button);
-                }
-                view.Initialize(null);
-                return view;
-            };
+            System.Func<UiIngameOptionsView> options = () => (UiIngameOptionsView)DisplayManager.Instance.ShowDialogView("IngameOptionsView");
             player.CachedTransform.position = home + new Vector3(20f, 0f, 0f);
             Click(options().RespawnButton);
             Assert.Equal(0f, Vector3.Distance(home, player.CachedTransform.position), 3);

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using CoreScripts;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions.WorkWithFiles;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement.ShopUi;
@@ -182,7 +183,8 @@ namespace Game.Tests
             Assert.DoesNotContain("table_wooden", saved);
             Assert.Contains("table_wooden", AES.Decrypt(saved, "YOUR_SAVE_ENCRYPTION_KEY"));
 
-            var panel = (PlayerInboxPanel)DisplayManager.Instance.ShowPanelView("PlayerInboxPanel");
+            UiEventsBroadcaster.Instance.Publish(UiEventType.UiButtonClicked, new UiEventBase(UiEventType.UiButtonClicked, "InventoryButtonClicked"));
+            var panel = Object.FindObjectOfType<PlayerInboxPanel>();
             var inboxSlots = panel.GetComponentsInChildren<ItemHolderSlotViewController>(true);
             Assert.Equal(16, inboxSlots.Length);
             Assert.True(inboxSlots[0].ItemIcon.enabled);

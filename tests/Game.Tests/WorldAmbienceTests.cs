@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.InputManagement;
 using CoreScripts.SoundManagement;
 using CoreScripts.SoundManagement.SoundSourcesManagement;
 using GameLogicScripts.GameDataManagement.EventBusMessages;
@@ -29,14 +28,12 @@ namespace Game.Tests
             public void ReceiveMessage(BaseEventBusMessage m) { Messages.Add((GameTimeStateUpdateMessage)m); }
         }
 
-        /// <summary>Boots as a new process would: the clock singleton of an earlier boot is forgotten; the level's
-        /// scene holds what buildScene makes.</summary>
+        /// <summary>Boots a new game (or continues the save); the level's scene holds what buildScene makes.</summary>
         private static GameTimeController Boot(bool newGame = true, Action buildScene = null)
         {
+            TestGame.NewEngine(); // lets the last test's save writes end first
             if (newGame && Directory.Exists(TestGame.DataFolder))
                 Directory.Delete(TestGame.DataFolder, true);
-            typeof(GameTimeController).GetProperty("Instance").SetValue(null, null);
-            InputManager.Instance = null;
             Action<Scene, LoadSceneMode> onLoad = (s, m) => buildScene?.Invoke();
             SceneManager.sceneLoaded += onLoad;
             try { TestGame.Boot(); }

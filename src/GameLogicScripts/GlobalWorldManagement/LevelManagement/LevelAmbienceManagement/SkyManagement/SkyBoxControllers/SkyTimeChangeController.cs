@@ -40,7 +40,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.LevelAmbienceMa
                     SkyboxCamera = camera.gameObject;
                 }
 
-                // Every level starts with the sky clock at noon, whatever the game time is.
+                // The sky clock starts at noon until the first update sets it from the game time.
                 SkyController.Cycle.Hour = 12f;
             }
         }
