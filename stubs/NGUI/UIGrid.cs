@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIGrid : MonoBehaviour
+public class UIGrid : UIWidgetContainer
 {
     public enum Arrangement
     {
@@ -21,52 +21,12 @@ public class UIGrid : MonoBehaviour
     public float cellHeight = 200f;
 
     /// <summary>
-    /// Inactive children get no cell.
-    /// </summary>
-    public bool hideInactive = true;
-
-    private bool _repositionNow;
-
-    /// <summary>
-    /// Setting it asks for a Reposition on the next frame.
-    /// </summary>
-    public bool repositionNow
-    {
-        get { return _repositionNow; }
-        set { _repositionNow = value; }
-    }
-
-    protected void Start()
-    {
-        Reposition();
-    }
-
-    protected void Update()
-    {
-        if (_repositionNow)
-        {
-            _repositionNow = false;
-            Reposition();
-        }
-    }
-
-    /// <summary>
     /// Children in sibling order; the first cell is at the grid's origin, lines go right (x) and
     /// down (-y). Each child keeps its z.
     /// </summary>
-    public void Reposition()
+    public override void Reposition()
     {
-        _repositionNow = false;
-
-        List<Transform> children = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform child = transform.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
-            {
-                children.Add(child);
-            }
-        }
+        List<Transform> children = ChildrenToPlace();
 
         int x = 0;
         int y = 0;

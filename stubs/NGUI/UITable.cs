@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UITable : MonoBehaviour
+public class UITable : UIWidgetContainer
 {
     public enum Direction
     {
@@ -19,48 +19,14 @@ public class UITable : MonoBehaviour
 
     public Vector2 padding = Vector2.zero;
 
-    public bool hideInactive = true;
-
-    private bool _repositionNow;
-
-    public bool repositionNow
-    {
-        get { return _repositionNow; }
-        set { _repositionNow = value; }
-    }
-
-    protected void Start()
-    {
-        Reposition();
-    }
-
-    protected void Update()
-    {
-        if (_repositionNow)
-        {
-            _repositionNow = false;
-            Reposition();
-        }
-    }
-
     /// <summary>
     /// Each column is as wide as its widest child and each row as high as its highest child
     /// (from the widgets under each child), plus the padding on both sides; the first cell's
     /// top-left corner is at the table's origin.
     /// </summary>
-    public void Reposition()
+    public override void Reposition()
     {
-        _repositionNow = false;
-
-        List<Transform> children = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform child = transform.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
-            {
-                children.Add(child);
-            }
-        }
+        List<Transform> children = ChildrenToPlace();
 
         if (children.Count == 0)
         {

@@ -69,6 +69,12 @@ namespace Game.Tests
             Assert.Equal(0, Bag.GetFreeSlotsAmount());
             Assert.Equal(200, Bag.GetAmountResourceByName("paint_white"));
             Assert.False(Player.InventoryController.PlayerInventory.AddItem("paint_white", 1));
+
+            // Empty slots are room for new stacks only, not room in existing ones as well.
+            var twoSlots = new Inventory(2);
+            Assert.False(twoSlots.CanBeAddedItem(Paint, 25));
+            twoSlots.AddItemsPack(Paint, 5);
+            Assert.True(twoSlots.CanBeAddedItem(Paint, 15));
         }
 
         [Fact]

@@ -120,6 +120,7 @@ namespace UnityEngine
             EndOfFrameActions.Clear();
             QuitRequested = false;
             Time.Reset();
+            Input.Reset();
             PlayerPrefs.Reload();
             SceneManagement.SceneManager.Reset();
         }

@@ -58,6 +58,16 @@ namespace UnityEngine
             Axes[axisName] = value;
         }
 
+        /// <summary>A new boot of the player: no key, button, axis or touch is set.</summary>
+        internal static void Reset()
+        {
+            Keys.Clear();
+            Buttons.Clear();
+            Axes.Clear();
+            _touches = new Touch[0];
+            _touchScreen = false;
+        }
+
         private static void Set(KeyState state, bool pressed)
         {
             if (state.Held == pressed)

@@ -164,6 +164,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 			InteriorPlacerItemsManager.ManualDestroy();
 			InteriorPlacerItemsManager = null;
 
+			CeilingItemsManager.ManualDestroy();
+			CeilingItemsManager = null;
+
+			SurfacePlacingItemsManager.ManualDestroy();
+			SurfacePlacingItemsManager = null;
+
 			HouseManager.ManualDestroy();
 			HouseManager = null;
 

@@ -157,6 +157,8 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.InventoryMana
 
             foreach (var itemHolderSlot in _slots)
             {
+                if (itemHolderSlot.IsFree())
+                    continue;
                 canBePlacedInExistingItemHolders += itemHolderSlot.GetItem().GetFreeItemCapacity(item);
                 if (canBePlacedInExistingItemHolders >= amount)
                     return canBePlacedInExistingItemHolders;

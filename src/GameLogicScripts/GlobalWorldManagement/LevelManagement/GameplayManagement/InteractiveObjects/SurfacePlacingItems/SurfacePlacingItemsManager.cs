@@ -47,6 +47,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         public void ManualDestroy()
         {
             UnsubscribeFromTopics();
+            SaveLoadManager.Instance.SceneComponentSaver.RemoveComponentFromSaveList(this);
 
             Destroy(gameObject);
         }

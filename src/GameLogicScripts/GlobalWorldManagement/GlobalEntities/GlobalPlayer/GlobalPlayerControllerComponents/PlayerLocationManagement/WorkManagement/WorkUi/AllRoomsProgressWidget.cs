@@ -60,7 +60,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         private void UpdateView()
         {
             _completedPercentLabel.text = string.Format("{0} / {1}", _currentProgress, _roomsList.Count);
-            _completedSprite.enabled = _currentProgress > 0.99f;
+            _completedSprite.enabled = _currentProgress == _roomsList.Count;
         }
 
         private void UpdateProgress()

@@ -65,16 +65,16 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         }
 
         /// <summary>
-        /// OnDeactivate runs first, while SelectedItem still holds the item; subclasses use it to
-        /// return their template to the pool. The state machine then returns to its zero state,
-        /// which runs the current state's Exit.
+        /// The state machine first returns to its zero state, running the current state's Exit
+        /// while the tool is still there; OnDeactivate then runs while SelectedItem still holds
+        /// the item; subclasses use it to return their template to the pool.
         /// </summary>
         public void Deactivate()
         {
+            ActionFsm.GoToZeroState();
             OnDeactivate();
 
             HandsController.gameObject.SetActive(false);
-            ActionFsm.GoToZeroState();
             SelectedItem = ItemHolder.ItemHolderNull;
         }
 

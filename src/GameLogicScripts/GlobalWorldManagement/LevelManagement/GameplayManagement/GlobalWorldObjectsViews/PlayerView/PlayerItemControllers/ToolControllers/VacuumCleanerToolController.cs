@@ -51,8 +51,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		}
 
 		/// <summary>
-		/// Unlike the paid tools, a target is only marked interactable while interact state is on,
-		/// and the hint is shown only at that point.
+		/// As with the paid tools, a target in sight is interactable (StartUse needs it) and shows
+		/// its hint; the work starts only while interact state is on.
 		/// </summary>
 		private void SetInteractiveObject(GameObject go, IBaseWorldInteractiveObject interactiveObject)
 		{
@@ -64,16 +64,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 			_lineOfSightWorldInteractiveObject = interactiveObject;
 			if (_lineOfSightWorldInteractiveObject != null)
 			{
+				CanInteract = true;
 				if (_isInteractState)
 				{
-					CanInteract = true;
 					_lineOfSightWorldInteractiveObject.StartInteract(SelectedItem.HandyToolsProperties.InteractionCoefficient, 8192, null);
-					ShowHint(true, _lineOfSightWorldInteractiveObject.Hint);
 				}
-				else
-				{
-					CanInteract = false;
-				}
+				ShowHint(true, _lineOfSightWorldInteractiveObject.Hint);
 			}
 			else
 			{
