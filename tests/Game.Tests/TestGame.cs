@@ -23,6 +23,8 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable(Application.DataPathVariable, DataFolder);
             Engine.Reset();
             ForgetSingletons();
+            // The houses' dirt, garbage and wall holes come by chance: each test sees the same ones.
+            UnityEngine.Random.InitState(3);
         }
 
         /// <summary>

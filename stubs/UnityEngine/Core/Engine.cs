@@ -7,6 +7,7 @@ namespace UnityEngine
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
+    using System.Threading;
 
     public static class Engine
     {
@@ -52,6 +53,7 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            var busyAtStart = BusyPoolThreads();
             Time.Advance(FrameTime);
             var behaviours = LiveBehaviours();
             foreach (var b in behaviours)
@@ -88,6 +90,16 @@ namespace UnityEngine
                 PendingDestroy.Remove(pending);
                 DestroyNow(pending.Key);
             }
+            // A player's frame takes real time, in which the thread pool finishes the work that the frame queued (the
+            // game writes its save files there); frames here take almost none, so the frame waits for it, briefly.
+            SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0 && BusyPoolThreads() <= busyAtStart, 200);
+        }
+
+        private static int BusyPoolThreads()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            return max - available;
         }
 
         /// <summary>Unity's OnApplicationPause on every live behaviour.</summary>
