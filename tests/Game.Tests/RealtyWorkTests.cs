@@ -15,6 +15,9 @@ using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalP
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkUi;
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.SurfacePlacingItems;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -138,6 +141,31 @@ namespace Game.Tests
             Engine.RunFrames(2);
         }
 
+        /// <summary>
+        /// Takes the item in hand as the inventory does (when given), stands the player at feet with its camera's
+        /// centre ray on target and holds the HUD's use button for the given seconds.
+        /// </summary>
+        private static void UseAt(string select, Vector3 feet, Vector3 target, float seconds)
+        {
+            if (select != null)
+                EventBus.Instance.Publish(Topic.InventoryEvents, new BaseEventBusMessage(Topic.InventoryEvents, select, null));
+            var player = LevelManager.Instance.GameplayManager.Player;
+            player.CachedTransform.position = feet;
+            var cam = player.PlayerCameraFxController.PlayerCamera.GetCamera().transform;
+            for (var i = 0; i < 3; i++)
+            {
+                var dir = target - cam.position;
+                player.PlayerMovementController.RotationHorizontal = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+                player.PlayerMovementController.RotationVertical = Mathf.Asin(dir.y / dir.magnitude) * Mathf.Rad2Deg;
+                Engine.RunFrames(10);
+            }
+            var use = Object.FindObjectOfType<UiPlayerControlsPanel>().transform.Find("ActionButtons/UseButton").gameObject;
+            UIEventListener.Get(use).onPress(use, true);
+            Engine.RunSeconds(seconds);
+            UIEventListener.Get(use).onPress(use, false);
+            Engine.RunFrames(2);
+        }
+
         [Fact]
         public void AHouseIsBoughtAtItsStartPriceOnlyWithEnoughMoney()
         {
@@ -163,22 +191,31 @@ namespace Game.Tests
         public void TheHousePriceFollowsItsStateAndSellingPaysTheCurrentPrice()
         {
             Boot();
-            var realty = Locations.PlayerRealtyController;
-            var starter = realty.GetCurrentPlayerHouse();
-            realty.GetSaveData();
-            var dirtyPrice = starter.GetCurrentPriceForSale();
-            foreach (var spot in Object.FindObjectsOfType<DirtySpotInteractive>())
-                spot.FinishInteract();
-            realty.GetSaveData();
-            Assert.True(starter.GetCurrentPriceForSale() > dirtyPrice);
-
             SetMoney(30000);
             OpenPdaTab("_propertyViewButton");
             var suburb = House("suburban_house");
             Choose<UiHouseInteractionDialogView>(suburb, "_buyHouseButton");
-            Choose<UiHouseInteractionDialogView>(suburb, "_sellHouseButton");
+            BuildRoomsWhenNextSceneLoads("hall", "kitchen");
+            Choose<UiHouseInteractionDialogView>(House("suburban_house"), "_goToHouseButton");
+            RunSettled(3);
+            var found = suburb.RealtyHouseController.GetCurrentPriceForSale(); // set by UpdateDataFromLevel on arrival
+            foreach (var spot in Object.FindObjectsOfType<DirtySpotInteractive>())
+                spot.FinishInteract();
+            foreach (var garbage in Object.FindObjectsOfType<GarbageInteractive>())
+                garbage.FinishInteract();
+
+            TestHouse.BuildWhenNextSceneLoads();
+            OpenPdaTab("_propertyViewButton");
+            Choose<UiHouseInteractionDialogView>(House("starter_house"), "_goToHouseButton");
+            RunSettled(3);
+            Assert.NotNull(TestHouse.Room("living_room"));
+            var price = suburb.RealtyHouseController.GetCurrentPriceForSale(); // the house as left, cleaned
+            Assert.True(price > found);
+            Assert.NotEqual(20000, price);
+            OpenPdaTab("_propertyViewButton");
+            Choose<UiHouseInteractionDialogView>(House("suburban_house"), "_sellHouseButton");
             Assert.False(suburb.RealtyHouseController.IsPlayerOwner());
-            Assert.Equal(10000 + 12000, HardCurrency.Instance.GetMoneyAmount());
+            Assert.Equal(10000 + price, HardCurrency.Instance.GetMoneyAmount());
         }
 
         [Fact]
@@ -210,9 +247,19 @@ namespace Game.Tests
             GoToWork();
             var room = TestHouse.Room("apartment_room");
             var start = Task("apartment_room_remove_dirt").StartTaskAmount;
-            room.GetComponentsInChildren<DirtySpotInteractive>()[0].FinishInteract();
-            room.Walls[0].InteractiveSurface.SetState(ItemBasePool.Instance.GetItem("paint_white"), true);
-            room.Walls[1].InteractiveSurface.SetState(ItemBasePool.Instance.GetItem("brick_wall"), true);
+            var spots = room.GetComponentsInChildren<DirtySpotInteractive>();
+            var spot = spots.OrderByDescending(d => d.transform.position.y).First(); // high up, over the garbage
+            UseAt("SelectMop", new Vector3(0, 0.05f, 0), spot.GetComponent<Collider>().bounds.center, 4f);
+            // The roller loads paint from a bucket (as bought and placed), then paints the first wall (z = 2) away from its dirt.
+            var white = ItemBasePool.Instance.GetItem("paint_white");
+            var bucket = AssetResourcesManager.InstantiateFromReferenceScaleSaving(white.PrefabsProperties.Prefab).GetComponent<PaintBucketInteractive>();
+            bucket.Initialize(white);
+            bucket.transform.position = new Vector3(0, 0, -1.5f);
+            UseAt("SelectPaintRoller", new Vector3(0, 0.05f, 0), bucket.GetComponent<Collider>().bounds.center, 2f);
+            var bare = new[] { -1.5f, 0f, 1.5f }.SelectMany(x => new[] { 1.4f, 2.3f }.Select(y => new Vector3(x, y, 2)))
+                .OrderByDescending(p => spots.Where(d => d != null).Min(d => Vector3.Distance(p, d.transform.position))).First();
+            UseAt(null, new Vector3(bare.x * 0.5f, 0.05f, 0.8f), bare, 4f);
+            room.Walls[1].InteractiveSurface.SetState(ItemBasePool.Instance.GetItem("brick_wall"), true); // not the task's item
             Engine.RunFrames(2);
             Assert.Equal(start - 1, Task("apartment_room_remove_dirt").TaskAmount);
             Assert.Equal(1, Task("apartment_room_paint_walls").TaskAmount);
