@@ -190,10 +190,11 @@ namespace Game.Tests
             door.transform.position = player.CachedTransform.position + player.CachedTransform.forward + Vector3.up * 1.6f;
             door.transform.rotation = player.CachedTransform.rotation;
             door.AddComponent<RotatingDoor>();
+            var closed = door.transform.eulerAngles.y;
             Tap(KeyCode.P);
             Tap(KeyCode.E);
             Engine.RunSeconds(0.6f);
-            Assert.Equal(90f, Mathf.Abs(Mathf.DeltaAngle(player.CachedTransform.eulerAngles.y, door.transform.eulerAngles.y)), 1);
+            Assert.Equal(90f, Mathf.Abs(Mathf.DeltaAngle(closed, door.transform.eulerAngles.y)), 1);
             Tap(KeyCode.E);
             Engine.RunSeconds(0.6f);
             Assert.Equal(0f, Mathf.DeltaAngle(0f, door.transform.localEulerAngles.y), 1);
