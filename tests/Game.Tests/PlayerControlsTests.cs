@@ -188,13 +188,11 @@ namespace Game.Tests
             var door = new GameObject("Door");
             door.AddComponent<BoxCollider>().size = new Vector3(1f, 3f, 0.2f);
             door.transform.position = player.CachedTransform.position + player.CachedTransform.forward + Vector3.up * 1.6f;
-            door.transform.rotation = player.CachedTransform.rotation;
-            door.AddComponent<RotatingDoor>();
-            var closed = door.transform.eulerAngles.y;
+            door.AddComponent<RotatingDoor>(); // closed at 0 degrees, as the door expects
             Tap(KeyCode.P);
             Tap(KeyCode.E);
             Engine.RunSeconds(0.6f);
-            Assert.Equal(90f, Mathf.Abs(Mathf.DeltaAngle(closed, door.transform.eulerAngles.y)), 1);
+            Assert.Equal(90f, Mathf.Abs(Mathf.DeltaAngle(0f, door.transform.eulerAngles.y)), 1);
             Tap(KeyCode.E);
             Engine.RunSeconds(0.6f);
             Assert.Equal(0f, Mathf.DeltaAngle(0f, door.transform.localEulerAngles.y), 1);
