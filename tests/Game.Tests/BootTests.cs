@@ -12,8 +12,7 @@ namespace Game.Tests
         [Fact]
         public void BootReachesTheLevelAndASecondBootContinuesTheSave()
         {
-            if (Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            TestGame.DeleteSave();
             TestGame.Boot();
             Assert.Equal(GameState.GameLogicLocalLevelState, MainGameLogicManager.Instance.GetCurrentGameState());
 

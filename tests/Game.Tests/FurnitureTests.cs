@@ -29,8 +29,8 @@ namespace Game.Tests
         /// <summary>Boots into the test house with the template's table moved out of the way and the given money.</summary>
         private static void Boot(int money, bool fresh = true)
         {
-            if (fresh && Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            if (fresh)
+                TestGame.DeleteSave();
             TestHouse.BuildWhenNextSceneLoads();
             TestGame.Boot();
             Engine.RunSeconds(2.5f);
@@ -214,19 +214,12 @@ namespace Game.Tests
             var realty = GameLogicScripts.MainGameLogicManager.Instance.GlobalWorldController.EntityManager.PlayerController
                 .CurrentLocationManager.PlayerRealtyController;
             TestHouse.BuildWhenNextSceneLoads();
-            WaitForSaveJobs();
+            TestGame.WaitForSaveWrites();
             realty.GoToHouse(realty.GetAllHouses().Single(h => h.GetTemplate().GameLocationName == name));
             for (var i = 0; i < 600 && (LevelManager.Instance?.GameplayManager?.Player == null || !TestGame.InLevel()); i++)
                 Engine.RunFrame();
             Engine.RunSeconds(2.5f);
-            WaitForSaveJobs();
-        }
-
-        /// <summary>A save job keeps its file open until the pool thread writes it; the next save of that file waits for it.</summary>
-        private static void WaitForSaveJobs()
-        {
-            System.Threading.SpinWait.SpinUntil(() => System.Threading.ThreadPool.PendingWorkItemCount == 0, 5000);
-            System.Threading.Thread.Sleep(100);
+            TestGame.WaitForSaveWrites();
         }
 
         [Fact]

@@ -137,8 +137,8 @@ namespace Game.Tests
     {
         private static void BootWithHouse(bool fresh, int livingRoomFloors = 1)
         {
-            if (fresh && Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            if (fresh)
+                TestGame.DeleteSave();
             TestHouse.BuildWhenNextSceneLoads(livingRoomFloors);
             TestGame.Boot();
             // Lets the rooms' delayed RoomInitialized message go out.

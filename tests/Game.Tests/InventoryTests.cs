@@ -33,11 +33,9 @@ namespace Game.Tests
 
         private static void FreshBoot()
         {
-            if (Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            TestGame.DeleteSave();
             TestGame.Boot();
-            SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
-            Thread.Sleep(100);
+            TestGame.WaitForSaveWrites();
         }
 
         private static T Field<T>(object target, string name) =>

@@ -24,28 +24,21 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            Settle();
+            TestGame.WaitForSaveWrites();
             PlayerPrefs.DeleteKey("SavedGameSettings");
             PlayerPrefs.Save();
             Localization.language = "English";
         }
 
-        /// <summary>Waits for the save files being written on the thread pool.</summary>
-        private static void Settle()
-        {
-            SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
-            Thread.Sleep(100);
-        }
-
         private static void DeletePlayerFile()
         {
-            Settle();
+            TestGame.WaitForSaveWrites();
             File.Delete(PlayerFile);
         }
 
         private static void SettleAndQuit()
         {
-            Settle();
+            TestGame.WaitForSaveWrites();
             TestGame.Quit();
         }
 
@@ -227,7 +220,7 @@ namespace Game.Tests
             PlayerPrefs.SetString("common_component_old", AES.Encrypt("{\"a\":1}", "pass"));
             Assert.Equal("{\"a\":1}", FileReadWriteSaveHelper.Instance.ReadDataFromFile("common_component_old", "pass"));
             Assert.False(PlayerPrefs.HasKey("common_component_old"));
-            Settle();
+            TestGame.WaitForSaveWrites();
             Assert.Equal("{\"a\":1}", FileReadWriteSaveHelper.Instance.ReadDataFromFile("common_component_old", "pass"));
         }
     }

@@ -37,10 +37,8 @@ namespace Game.Tests
 
         private static void Boot()
         {
-            TestGame.NewEngine(); // lets the last test's save writes end before its files go
             SceneManager.sceneLoaded -= _build;
-            if (Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            TestGame.DeleteSave();
             TestHouse.BuildWhenNextSceneLoads();
             TestGame.Boot();
             Engine.RunSeconds(2.5f);

@@ -34,8 +34,7 @@ namespace Game.Tests
         /// <summary>Boots a fresh game whose level holds the test house.</summary>
         private void Boot()
         {
-            if (Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            TestGame.DeleteSave();
             TestHouse.BuildWhenNextSceneLoads();
             TestGame.Boot();
             Engine.RunSeconds(2.5f);

@@ -44,17 +44,9 @@ namespace Game.Tests
 
         private static void FreshBoot()
         {
-            if (Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            TestGame.DeleteSave();
             TestGame.Boot();
-            WaitForSaveJobs();
-        }
-
-        /// <summary>A save job keeps its file open until the pool thread writes it; the next save of that file waits for it.</summary>
-        private static void WaitForSaveJobs()
-        {
-            SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
-            Thread.Sleep(100);
+            TestGame.WaitForSaveWrites();
         }
 
         private static void SetMoney(int money, int purchaseMoney)
@@ -107,7 +99,7 @@ namespace Game.Tests
             Assert.Equal("Not enough money!", warning.WarningText.text);
 
             Money.WriteMoney(77, 77);
-            WaitForSaveJobs();
+            TestGame.WaitForSaveWrites();
             TestGame.Quit();
             TestGame.Boot();
             Assert.Equal(77, Money.GetMoneyAmount());

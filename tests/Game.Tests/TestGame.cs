@@ -63,7 +63,16 @@ namespace Game.Tests
             WaitForSaveWrites();
         }
 
-        private static void WaitForSaveWrites()
+        /// <summary>Removes the save folder once the last boot's save writes have ended: the next boot starts a new game.</summary>
+        public static void DeleteSave()
+        {
+            WaitForSaveWrites();
+            if (Directory.Exists(DataFolder))
+                Directory.Delete(DataFolder, true);
+        }
+
+        /// <summary>Waits for the save files being written on the thread pool.</summary>
+        public static void WaitForSaveWrites()
         {
             SpinWait.SpinUntil(() => ThreadPool.PendingWorkItemCount == 0, 5000);
             Thread.Sleep(200);

@@ -31,9 +31,8 @@ namespace Game.Tests
         /// <summary>Boots a new game (or continues the save); the level's scene holds what buildScene makes.</summary>
         private static GameTimeController Boot(bool newGame = true, Action buildScene = null)
         {
-            TestGame.NewEngine(); // lets the last test's save writes end first
-            if (newGame && Directory.Exists(TestGame.DataFolder))
-                Directory.Delete(TestGame.DataFolder, true);
+            if (newGame)
+                TestGame.DeleteSave();
             Action<Scene, LoadSceneMode> onLoad = (s, m) => buildScene?.Invoke();
             SceneManager.sceneLoaded += onLoad;
             try { TestGame.Boot(); }
