@@ -91,10 +91,9 @@ namespace UnityEngine
             {
                 if (_enabled == value)
                     return;
-                var wasActive = isActiveAndEnabled;
                 _enabled = value;
                 if (gameObject.activeInHierarchy)
-                    Engine.EnabledChanged(this, wasActive);
+                    Engine.Activate(this);
             }
         }
 

@@ -146,17 +146,8 @@ namespace UnityEngine
             return list;
         }
 
-        internal static GameObject SnapshotActive(GameObject go)
-        {
-            return go;
-        }
-
-        internal static void ApplyActivationChanges(GameObject go)
-        {
-            Refresh(go);
-        }
-
-        private static void Refresh(GameObject go)
+        /// <summary>Brings the Awake/OnEnable/OnDisable calls of an object tree in line with its activation.</summary>
+        internal static void Refresh(GameObject go)
         {
             if (go.IsAsset && go.transform.parent == null && !go.activeInHierarchy)
                 return;
@@ -164,11 +155,6 @@ namespace UnityEngine
                 Activate(component);
             foreach (var child in go.transform.Children.ToArray())
                 Refresh(child.gameObject);
-        }
-
-        internal static void EnabledChanged(Behaviour behaviour, bool wasActive)
-        {
-            Activate(behaviour);
         }
 
         /// <summary>Brings a component's Awake/OnEnable/OnDisable calls in line with its state.</summary>

@@ -81,9 +81,8 @@ namespace UnityEngine
         {
             if (_activeSelf == value)
                 return;
-            var before = Engine.SnapshotActive(this);
             _activeSelf = value;
-            Engine.ApplyActivationChanges(before);
+            Engine.Refresh(this);
         }
 
         internal void SetActiveSilently(bool value)

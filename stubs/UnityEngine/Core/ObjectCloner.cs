@@ -28,7 +28,7 @@ namespace UnityEngine
                 else
                     copy.transform.AttachSilently(parent);
             }
-            Engine.ApplyActivationChanges(copy);
+            Engine.Refresh(copy);
             return copy;
         }
 

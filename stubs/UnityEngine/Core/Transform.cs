@@ -104,7 +104,6 @@ namespace UnityEngine
         {
             if (newParent == _parent)
                 return;
-            var before = Engine.SnapshotActive(gameObject);
             var pos = position;
             var rot = rotation;
             var scale = lossyScale;
@@ -118,7 +117,7 @@ namespace UnityEngine
                 var parentScale = _parent == null ? Vector3.one : _parent.lossyScale;
                 localScale = new Vector3(Div(scale.x, parentScale.x), Div(scale.y, parentScale.y), Div(scale.z, parentScale.z));
             }
-            Engine.ApplyActivationChanges(before);
+            Engine.Refresh(gameObject);
         }
 
         private static float Div(float a, float b)

@@ -25,13 +25,7 @@ namespace UnityEngine
         /// </summary>
         public static void SetKey(KeyCode key, bool pressed)
         {
-            KeyState state;
-            if (!Keys.TryGetValue(key, out state))
-            {
-                state = new KeyState();
-                Keys[key] = state;
-            }
-            Set(state, pressed);
+            Set(Keys, key, pressed);
         }
 
         /// <summary>
@@ -40,13 +34,7 @@ namespace UnityEngine
         /// </summary>
         public static void SetButton(string buttonName, bool pressed)
         {
-            KeyState state;
-            if (!Buttons.TryGetValue(buttonName, out state))
-            {
-                state = new KeyState();
-                Buttons[buttonName] = state;
-            }
-            Set(state, pressed);
+            Set(Buttons, buttonName, pressed);
         }
 
         /// <summary>
@@ -68,8 +56,14 @@ namespace UnityEngine
             _touchScreen = false;
         }
 
-        private static void Set(KeyState state, bool pressed)
+        private static void Set<TKey>(Dictionary<TKey, KeyState> states, TKey key, bool pressed)
         {
+            KeyState state;
+            if (!states.TryGetValue(key, out state))
+            {
+                state = new KeyState();
+                states[key] = state;
+            }
             if (state.Held == pressed)
                 return;
             state.Held = pressed;
