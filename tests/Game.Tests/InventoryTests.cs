@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
+using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement.ShopUi;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi;
 using GameLogicScripts;
@@ -20,6 +21,7 @@ using GameLogicScripts.GlobalWorldManagement.LevelManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.FurnitureItems;
 using UnityEngine;
 using Xunit;
 
@@ -173,22 +175,34 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThePdaOpensItsPanelOnPdaEnterAndItsCloseButtonLeavesToEmptyHands()
+        public void ThePdaOpensItsPanelAfterItsEnterClipHandsOnAShopPickAfterItsExitClipAndItsCloseButtonLeavesToEmptyHands()
         {
             FreshBoot();
-            var actionButtons = Object.FindObjectOfType<UiActionButtonsView>();
-            Click(Field<UiButtonController>(actionButtons, "_showPdaButton"));
+            var pdaButton = Field<UiButtonController>(Object.FindObjectOfType<UiActionButtonsView>(), "_showPdaButton");
+            Click(pdaButton);
             var pda = Hands("PdaHands");
             Assert.True(pda.gameObject.activeSelf);
+            Assert.Null(Object.FindObjectOfType<UiPlayerPdaPanel>());
 
-            pda.OnAnimationEvent("PdaEnter");
+            Engine.RunSeconds(1);
             var panel = Object.FindObjectOfType<UiPlayerPdaPanel>();
             Assert.True(panel.gameObject.activeInHierarchy);
             Assert.True(Field<UIWidget>(panel, "_childPanelContainer").GetComponentInChildren<UiBaseView>() != null);
 
+            Click(panel.GetComponentsInChildren<ShopSlotView>(true).First(s => s.SlotItem.Names[0] == "sofa_grey"));
+            Assert.False(panel.gameObject.activeSelf);
+            Assert.True(pda.gameObject.activeSelf);
+            Engine.RunSeconds(1);
+            Assert.False(pda.gameObject.activeSelf);
+            Assert.True(Hands("FurnitureHands").gameObject.activeSelf);
+            Assert.True(Object.FindObjectOfType<FurnitureItemTemplateController>().gameObject.activeInHierarchy);
+
+            Click(pdaButton);
+            Engine.RunSeconds(1);
+            Assert.True(panel.gameObject.activeSelf);
             Click(Field<UiButtonController>(panel, "_closeWindowButton"));
             Assert.False(panel.gameObject.activeSelf);
-            pda.OnAnimationEvent("PdaExit");
+            Engine.RunSeconds(1);
             Assert.True(Hands("EmptyHands").gameObject.activeSelf);
             Assert.False(pda.gameObject.activeSelf);
         }

@@ -8,7 +8,6 @@ using GameLogicScripts;
 using GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkQuestsManagement;
@@ -50,7 +49,7 @@ namespace Game.Tests
             if (Object.FindObjectOfType<UiPlayerPdaPanel>() == null)
             {
                 Click(Field<UiButtonController>(Object.FindObjectOfType<UiActionButtonsView>(), "_showPdaButton"));
-                LevelManager.Instance.GameplayManager.Player.GetComponentsInChildren<HandsController>(true).Single(h => h.name == "PdaHands").OnAnimationEvent("PdaEnter");
+                Engine.RunSeconds(1);
             }
             var panel = Object.FindObjectOfType<UiPlayerPdaPanel>();
             Click(Field<UiButtonController>(panel, tabButton));

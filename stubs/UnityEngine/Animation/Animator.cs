@@ -1,4 +1,6 @@
-// Stand-in for Unity's UnityEngine.Animator (engine not available here): keeps its parameters, triggers and the state asked to play; moves nothing.
+// Stand-in for Unity's UnityEngine.Animator (engine not available here): keeps its parameters, triggers and the state asked to play;
+// plays its controller's clips in time only to send their events (the first clip when enabled, a trigger's clip of the same name);
+// moves nothing.
 namespace UnityEngine
 {
     using System.Collections.Generic;
@@ -15,6 +17,12 @@ namespace UnityEngine
         private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         [System.NonSerialized]
         private HashSet<string> _triggers = new HashSet<string>();
+        [System.NonSerialized]
+        private AnimationClip _clip;
+        [System.NonSerialized]
+        private float _clipTime;
+        [System.NonSerialized]
+        private bool _playing;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -31,6 +39,50 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             _triggers = new HashSet<string>(_triggers) { name };
+            PlayClip(System.Array.Find(Clips, c => c.name == name));
+        }
+
+        private AnimationClip[] Clips
+        {
+            get { return runtimeAnimatorController == null ? new AnimationClip[0] : runtimeAnimatorController.animationClips; }
+        }
+
+        private void PlayClip(AnimationClip clip)
+        {
+            if (clip == null)
+                return;
+            _clip = clip;
+            _clipTime = 0f;
+        }
+
+        /// <summary>
+        /// The engine's activation call: an animator that turns enabled starts its first clip; a disabled one stops.
+        /// </summary>
+        internal void OnActivation()
+        {
+            if (isActiveAndEnabled && !_playing && Clips.Length > 0)
+                PlayClip(Clips[0]);
+            else if (!isActiveAndEnabled)
+                _clip = null;
+            _playing = isActiveAndEnabled;
+        }
+
+        /// <summary>
+        /// The engine's frame: the playing clip moves on and sends the events that its time passes to this object; it
+        /// stops at its end.
+        /// </summary>
+        internal void Advance(float deltaTime)
+        {
+            if (_clip == null)
+                return;
+            var clip = _clip;
+            var from = _clipTime;
+            _clipTime = Mathf.Min(from + deltaTime, clip.length);
+            if (_clipTime >= clip.length)
+                _clip = null;
+            foreach (var e in clip.events)
+                if (e.time >= from && (e.time < _clipTime || _clipTime >= clip.length))
+                    SendMessage(e.functionName, e.stringParameter);
         }
 
         public void ResetTrigger(string name)
@@ -120,5 +172,17 @@ namespace UnityEngine
         /// Seconds.
         /// </summary>
         public float length { get; set; }
+
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+    }
+
+    public class AnimationEvent
+    {
+        /// <summary>
+        /// Seconds from the clip's start.
+        /// </summary>
+        public float time;
+        public string functionName;
+        public string stringParameter;
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's frame loop (engine not available here): messages, Start/Update/LateUpdate,
-// coroutines, Invoke, end-of-frame destruction and application events. The host and the tests run frames here.
+// coroutines, Invoke, animators' clip events, end-of-frame destruction and application events. The host and the
+// tests run frames here.
 namespace UnityEngine
 {
     using System;
@@ -68,6 +69,11 @@ namespace UnityEngine
                     CallMethod(b, "Update", null);
             RunInvokes();
             RunCoroutines(false);
+            foreach (var go in SceneObjects.ToArray())
+                if (!go.IsDestroyed && go.activeInHierarchy)
+                    foreach (var animator in go.Components.OfType<Animator>().ToArray())
+                        if (animator.isActiveAndEnabled)
+                            animator.Advance(FrameTime);
             foreach (var b in LiveBehaviours())
                 if (Enabled.Contains(b) && Started.Contains(b) && !b.IsDestroyed)
                     CallMethod(b, "LateUpdate", null);
@@ -160,6 +166,8 @@ namespace UnityEngine
         /// <summary>Brings a component's Awake/OnEnable/OnDisable calls in line with its state.</summary>
         internal static void Activate(Component component)
         {
+            if (component is Animator animator)
+                animator.OnActivation();
             if (component.IsDestroyed || !(component is MonoBehaviour behaviour))
                 return;
             var go = component.gameObject;
