@@ -12,6 +12,8 @@ using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.SurfacePlacingItems;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
+using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement.ShopUi;
+using GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.FurnitureItems;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
@@ -87,13 +89,18 @@ namespace Game.Tests
 
         private static string Finish(InteractiveSurface surface) => surface.GetSaveModel().AppliedItem.Names[0];
 
-        /// <summary>Stands a bucket of the given item (as bought and placed) at position.</summary>
-        private static T SpawnBucket<T>(string item, Vector3 position) where T : SurfacePlacingItemPlacedController
+        /// <summary>Picks the item in the PDA's items shop, as the player does, and places its bucket on the floor at position.</summary>
+        private static T BuyBucket<T>(string item, Vector3 position) where T : SurfacePlacingItemPlacedController
         {
-            var bucket = AssetResourcesManager.InstantiateFromReferenceScaleSaving(ItemBasePool.Instance.GetItem(item).PrefabsProperties.Prefab).GetComponent<T>();
-            bucket.Initialize(ItemBasePool.Instance.GetItem(item));
-            bucket.transform.position = position;
-            return bucket;
+            var pdaButton = Object.FindObjectOfType<UiPlayerControlsPanel>().transform.Find("ActionButtons/PdaButton").gameObject;
+            UIEventListener.Get(pdaButton).onClick(pdaButton);
+            Engine.RunSeconds(1);
+            var slot = Object.FindObjectOfType<UiPlayerPdaPanel>().GetComponentsInChildren<ShopSlotView>(true).First(s => s.SlotItem.Names[0] == item);
+            UIEventListener.Get(slot.gameObject).onClick(slot.gameObject);
+            Engine.RunSeconds(1);
+            Aim(position + new Vector3(0, 0.05f, 1.5f), position);
+            Use(0.2f);
+            return Object.FindObjectsOfType<T>().Single(b => Vector3.Distance(b.transform.position, position) < 0.3f);
         }
 
         /// <summary>Aims at the bathroom's first wall (z = 2, putty, never holes), its dirt cleared away.</summary>
@@ -152,7 +159,9 @@ namespace Game.Tests
         public void TheRollerPaintsAWallOnlyAfterTakingPaintFromABucket()
         {
             Boot();
-            var bucket = SpawnBucket<PaintBucketInteractive>("paint_white", new Vector3(3, 0, -1.5f));
+            var money = HardCurrency.Instance.GetTotalMoneyAmount();
+            var bucket = BuyBucket<PaintBucketInteractive>("paint_white", new Vector3(3, 0, -1.5f));
+            Assert.Equal(money - 40, HardCurrency.Instance.GetTotalMoneyAmount()); // paint_white's shop price
             Send("SelectPaintRoller");
             var wall = AimAtBathroomWall();
             Use(3f);
@@ -178,8 +187,8 @@ namespace Game.Tests
             // Holes come by chance (dirt cubed): without any, the test lets the room generate them for sure.
             if (wall.GetComponentsInChildren<BrickHoleInteractive>().Length == 0)
                 room.GenerateDirt("live_room_garbage", 1f, 0f, true);
-            // A clear view: no dirt on the wall, no garbage or table in the room.
-            foreach (var dirt in wall.GetComponentsInChildren<DirtySpotInteractive>())
+            // A clear view and floor: no dirt, garbage or table in the room.
+            foreach (var dirt in room.GetComponentsInChildren<DirtySpotInteractive>())
                 dirt.FinishInteract();
             foreach (var garbage in room.GetComponentsInChildren<GarbageInteractive>())
                 garbage.FinishInteract();
@@ -188,7 +197,7 @@ namespace Game.Tests
             var holes = wall.GetComponentsInChildren<BrickHoleInteractive>();
             var bare = new[] { -1.5f, 0f, 1.5f }.SelectMany(x => new[] { 0.5f, 1.4f, 2.3f }.Select(y => new Vector3(x, y, 2)))
                 .OrderByDescending(p => holes.Min(h => Vector3.Distance(p, h.transform.position))).First();
-            var bucket = SpawnBucket<PuttyBucketInteractive>("putty_bucket", new Vector3(0, 0, -1.5f));
+            var bucket = BuyBucket<PuttyBucketInteractive>("putty_bucket", new Vector3(0, 0, -1.5f));
             Send("SelectPuttyKnife");
             foreach (var target in holes.Select(h => h.transform.position).Append(bare))
             {
