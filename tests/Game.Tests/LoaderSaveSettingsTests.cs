@@ -11,6 +11,8 @@ using CoreScripts.SoundManagement;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using GameLogicScripts;
 using GameLogicScripts.GameDataManagement.CommonGameUi;
+using GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 using GameLogicScripts.GlobalWorldManagement;
 using Host;
 using UnityEngine;
@@ -57,11 +59,16 @@ namespace Game.Tests
 
         private static SettingsManager Settings => GameManager.Instance.DataManager.ResourcesManager.SettingsManager;
 
-        /// <summary>Opens the PDA panel as the PDA tool does and clicks its settings tab.</summary>
+        private static GameObject Hud(string path) => Find<UiPlayerControlsPanel>().transform.Find(path).gameObject;
+
+        private static int ErrorsLogged => GameManager.Instance.DataManager.Utilities.GameErrorsManager.GameErrors.Count;
+
+        /// <summary>Opens the PDA from the HUD, as the player does, and clicks its settings tab.</summary>
         private static UiSettingsView OpenPdaSettings()
         {
-            var pda = DisplayManager.Instance.ShowPanelView("PlayerPdaPanel");
-            Click(pda.transform.Find("Tabs/SettingsButton").gameObject);
+            Click(Hud("ActionButtons/PdaButton"));
+            Engine.RunSeconds(1);
+            Click(Find<UiPlayerPdaPanel>().transform.Find("Tabs/SettingsButton").gameObject);
             return Find<UiSettingsView>();
         }
 
@@ -123,6 +130,7 @@ namespace Game.Tests
             TestGame.Boot();
             Settings.CurrentPreset.GraphicsSettings.Reset();
             var view = OpenPdaSettings();
+            var errors = ErrorsLogged;
             foreach (var button in new[] { "MusicButton", "SoundButton", "ShadowsButton", "SensitivityButton", "LanguageSelector", "SaveButton" })
                 Click(view.transform.Find(button).gameObject);
 
@@ -132,6 +140,7 @@ namespace Game.Tests
             Assert.Equal(-80f, sound);
             Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
             Assert.Equal("Russian", Localization.language);
+            Assert.Equal(errors, ErrorsLogged);
             SettleAndQuit();
 
             TestGame.Boot();
@@ -168,18 +177,68 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALoggedErrorShowsInTheErrorsLogOpenedFromTheOptionsView()
+        public void TheHudOpensTheOptionsWhoseSaveWritesTheGameAndWhoseErrorsButtonShowsTheLoggedErrors()
         {
             TestGame.Boot();
+            DeletePlayerFile();
+            Click(Hud("ActionButtons/OptionsButton"));
+            Click(Find<UiIngameOptionsView>().SaveButton.gameObject);
+            TestGame.WaitForSaveWrites();
+            Assert.True(File.Exists(PlayerFile));
+            Engine.RunFrames(1);
+            Assert.Empty(Object.FindObjectsOfType<UiIngameOptionsView>());
+
             Debug.LogWarning("test warning for the log");
             Debug.LogError("test error for the log");
-            var options = (UiIngameOptionsView)DisplayManager.Instance.ShowDialogView("IngameOptionsView");
-            Click(options.ErrorsButton.gameObject);
+            Click(Hud("ActionButtons/OptionsButton"));
+            Click(Find<UiIngameOptionsView>().ErrorsButton.gameObject);
             Engine.RunFrames(1);
 
             Assert.Contains("Error: test error for the log", Find<UiErrorsLogPanel>().ErrorsLabel.text);
             Assert.DoesNotContain("test warning", Find<UiErrorsLogPanel>().ErrorsLabel.text);
             Assert.Empty(Object.FindObjectsOfType<UiIngameOptionsView>());
+        }
+
+        [Fact]
+        public void TheOptionsDialogAppliesTheSavedSettingsAndItsCloseButtonLeavesTheOptionsView()
+        {
+            TestGame.Boot();
+            Settings.CurrentPreset.GraphicsSettings.Reset();
+            Click(Hud("ActionButtons/OptionsButton"));
+            Click(Find<UiIngameOptionsView>().OptionsButton.gameObject);
+            var dialog = Find<UiOptionsDialogView>();
+            var view = dialog.GetComponentInChildren<UiSettingsView>();
+            Click(view.transform.Find("ShadowsButton").gameObject);
+            Click(view.transform.Find("SaveButton").gameObject);
+            Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+            Assert.Contains("\"shadows\":0", PlayerPrefs.GetString("SavedGameSettings"));
+
+            Click(dialog.CancelButton);
+            Engine.RunSeconds(1);
+            Assert.Empty(Object.FindObjectsOfType<UiOptionsDialogView>());
+            Assert.Single(Object.FindObjectsOfType<UiIngameOptionsView>());
+        }
+
+        [Fact]
+        public void ExitAsksFirstCancelKeepsPlayingAndConfirmSavesAndQuits()
+        {
+            TestGame.Boot();
+            Click(Hud("ActionButtons/OptionsButton"));
+            var options = Find<UiIngameOptionsView>();
+            Click(options.ExitButton.gameObject);
+            Assert.Equal("Save the game and quit?", Find<UiConfirmDialogView>().WarningText.text);
+            Click(Find<UiConfirmDialogView>().CancelButton);
+            Engine.RunSeconds(1);
+            Assert.False(Engine.QuitRequested);
+            Assert.Empty(Object.FindObjectsOfType<UiConfirmDialogView>());
+
+            DeletePlayerFile();
+            Click(options.ExitButton.gameObject);
+            Click(Find<UiConfirmDialogView>().ConfirmButton);
+            Engine.RunSeconds(1);
+            Assert.True(Engine.QuitRequested);
+            TestGame.WaitForSaveWrites();
+            Assert.True(File.Exists(PlayerFile));
         }
 
         [Fact]

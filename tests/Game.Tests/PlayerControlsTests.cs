@@ -204,7 +204,12 @@ namespace Game.Tests
         {
             var player = Boot();
             var home = player.CachedTransform.position;
-            System.Func<UiIngameOptionsView> options = () => (UiIngameOptionsView)DisplayManager.Instance.ShowDialogView("IngameOptionsView");
+            System.Func<UiIngameOptionsView> options = () =>
+            {
+                Click(Hud<UiButtonController>("ActionButtons/OptionsButton"));
+                Engine.RunFrame();
+                return Object.FindObjectOfType<UiIngameOptionsView>();
+            };
             player.CachedTransform.position = home + new Vector3(20f, 0f, 0f);
             Click(options().RespawnButton);
             Assert.Equal(0f, Vector3.Distance(home, player.CachedTransform.position), 3);

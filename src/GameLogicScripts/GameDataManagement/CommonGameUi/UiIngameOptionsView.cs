@@ -90,8 +90,28 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi
             DisplayManager.Instance.ShowDialogView("MainMenuOptionsDialog", null);
         }
 
+        /// <summary>
+        /// Confirm saves and quits; cancel leaves the game running with this menu open.
+        /// </summary>
         private void ShowExitGameDialog()
         {
+            var dialogParams = new Dictionary<string, object>
+            {
+                {"text", "ui-confirm_exit_game"},
+                {"title", "ui-exit"},
+                {"depth", 5002}
+            };
+
+            var dialog = DisplayManager.Instance.ShowDialogView("ConfirmDialogView", dialogParams);
+            (dialog as UiConfirmDialogView).OnWindowClosedAction += OnExitGameDialogClosed;
+        }
+
+        private void OnExitGameDialogClosed(string closeParam)
+        {
+            if (closeParam == "confirm_button")
+            {
+                ExitFromGame();
+            }
         }
 
         private void ExitFromGame()

@@ -4,6 +4,7 @@ using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi;
 
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+using CoreScripts.DisplayManagement;
 
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD
@@ -31,6 +32,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         [UnityEngine.SerializeField]
         private UiButtonController _showPdaButton;
 
+        [UnityEngine.SerializeField]
+        private UiButtonController _optionsButton;
+
         #endregion
 
         #region Logic
@@ -42,10 +46,24 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             _useButton.Initialize(this);
             _inventoryButton.Initialize(this);
             _showPdaButton.Initialize(this);
+            _optionsButton.Initialize(this);
         }
 
         /// <summary>
-        /// Only inventory and PDA buttons react to clicks. The use buttons are handled through
+        /// The income widget takes log texts only while the buttons are shown: a hidden widget cannot start its fade.
+        /// </summary>
+        protected override void OnWidgetEnable()
+        {
+            UiEventsBroadcaster.Instance.Subscribe(UiEventType.ShowLogText, _resourceIncomeWidgetView);
+        }
+
+        protected override void OnWidgetDisable()
+        {
+            UiEventsBroadcaster.Instance.Unsubscribe(UiEventType.ShowLogText, _resourceIncomeWidgetView);
+        }
+
+        /// <summary>
+        /// Only inventory, PDA and options buttons react to clicks. The use buttons are handled through
         /// ButtonPressed.
         /// </summary>
         public void ButtonClicked(UiButtonController button)
@@ -57,6 +75,10 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             else if (button == _showPdaButton)
             {
                 this.OnShowPdaButtonClicked();
+            }
+            else if (button == _optionsButton)
+            {
+                DisplayManager.Instance.ShowDialogView("IngameOptionsView", null);
             }
         }
 

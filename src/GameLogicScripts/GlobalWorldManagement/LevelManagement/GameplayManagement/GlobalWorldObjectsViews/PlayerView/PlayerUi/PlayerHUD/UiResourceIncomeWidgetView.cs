@@ -29,7 +29,6 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         {
             UiEventsBroadcaster.Instance.Subscribe(UiEventType.OnItemDrop, this);
             UiEventsBroadcaster.Instance.Subscribe(UiEventType.OnItemAdd, this);
-            UiEventsBroadcaster.Instance.Subscribe(UiEventType.ShowLogText, this);
         }
 
         private void SetItem(ItemBase addedItem, int amount)
