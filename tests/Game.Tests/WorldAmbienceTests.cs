@@ -9,9 +9,8 @@ using GameLogicScripts.GameDataManagement.EventBusMessages;
 using GameLogicScripts.GlobalWorldManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTimeManagement;
-using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTimeManagement.GameTimeUi;
-using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.TemperatureManagement.GameTemperatureUi;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.EnvironmentManagement.Cars;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.ObjectPooling;
 using UnityEngine;
@@ -41,12 +40,8 @@ namespace Game.Tests
             return GameTimeController.Instance;
         }
 
-        private static UILabel Label(Component widget, string field)
-        {
-            var label = widget.gameObject.AddComponent<UILabel>();
-            widget.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).SetValue(widget, label);
-            return label;
-        }
+        private static string Hud(string widget) =>
+            UnityEngine.Object.FindObjectOfType<UiPlayerControlsPanel>().transform.Find(widget + "/Label").GetComponent<UILabel>().text;
 
         private static SoundSourceController Playing(List<SoundSourceController> sources, string name)
         {
@@ -54,10 +49,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClockPublishesPhasesShowsInTheWidgetsAndSurvivesASave()
+        public void ClockPublishesPhasesShowsOnTheHudAndSurvivesASave()
         {
             var clock = Boot();
             Assert.Equal(122, clock.GetCurrentGameDay());
+            Engine.RunFrames(1);
+            Assert.Equal("May 3", Hud("GameDate"));
             var recorder = new Recorder();
             EventBus.Instance.Subscribe(Topic.GameTimeStateUpdate, recorder);
             clock.SetCurrentCycleTime(clock.GetFullCycleTime() - 0.01f);
@@ -69,17 +66,9 @@ namespace Game.Tests
                 recorder.Messages.Select(m => m.CurrentDayState));
             Assert.All(recorder.Messages, m => Assert.Equal(123, m.CurrentDay));
 
-            var go = new GameObject("Widgets");
-            var date = go.AddComponent<UiGameDateWidgetView>();
-            date.DateLabel = go.AddComponent<UILabel>();
-            var time = go.AddComponent<UiGameTimeWidgetView>();
-            var timeLabel = Label(time, "_timeLabel");
-            date.Initialize();
-            time.Initialize();
-            date.ManualUpdate(0f);
-            time.ManualUpdate(0f);
-            Assert.Equal("May 4", date.DateLabel.text);
-            Assert.Equal("12 : 15", timeLabel.text);
+            Engine.RunFrames(1);
+            Assert.Equal("May 4", Hud("GameDate"));
+            Assert.Equal("12 : 15", Hud("GameTime"));
 
             TestGame.Quit();
             clock = Boot(newGame: false);
@@ -137,19 +126,17 @@ namespace Game.Tests
                 floor.transform.position = new Vector3(0, -0.5f, 0);
             });
             var temperature = GlobalWorldController.Instance.GlobalAmbienceManager.GameTemperatureController;
-            var widget = new GameObject("Temperature").AddComponent<UiGameTemperatureWidgetView>();
-            var label = Label(widget, "_temperatureLabel");
-            widget.Initialize();
 
             clock.SetCurrentCycleTime(0f);
             Engine.RunSeconds(3.1f);
             Assert.Equal(9, temperature.GetCurrentTemperature());
-            widget.ManualUpdate(0f);
-            Assert.Equal("9 °C", label.text);
+            Engine.RunFrames(1);
+            Assert.Equal("9 °C", Hud("GameTemperature"));
 
             clock.SetCurrentCycleTime(600f);
             Engine.RunSeconds(3.1f);
             Assert.InRange(temperature.GetCurrentTemperature(), 18, 19);
+            Assert.Equal(temperature.GetCurrentTemperature() + " °C", Hud("GameTemperature"));
 
             floor.transform.position = new Vector3(0, 99.5f, 0);
             LevelManager.Instance.GameplayManager.Player.transform.position = new Vector3(0, 100.1f, 0);

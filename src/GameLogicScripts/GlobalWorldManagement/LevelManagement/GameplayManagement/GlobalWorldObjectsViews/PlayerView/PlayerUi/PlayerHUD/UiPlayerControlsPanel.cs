@@ -4,6 +4,8 @@ using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.GlobalPlayerUi;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkUi;
+using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.DateTimeManagement.GameTimeUi;
+using GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement.TemperatureManagement.GameTemperatureUi;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD
@@ -29,6 +31,15 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		[SerializeField]
 		private UiCommonPlayerControlsView _commonPlayerControlsView;
 		
+		[SerializeField]
+		private UiGameTimeWidgetView _gameTimeWidgetView;
+		
+		[SerializeField]
+		private UiGameDateWidgetView _gameDateWidgetView;
+		
+		[SerializeField]
+		private UiGameTemperatureWidgetView _gameTemperatureWidgetView;
+		
 		protected override void OnInitialize(Dictionary<string, object> showParams)
 		{
 			_moneyWidgetView.Initialize();
@@ -40,6 +51,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 			_groundplacedButtons.Initialize();
 			
 			_commonPlayerControlsView.Initialize();
+			
+			_gameTimeWidgetView.Initialize();
+			
+			_gameDateWidgetView.Initialize();
+			
+			_gameTemperatureWidgetView.Initialize();
 
 			// Starts with every widget disabled until a mode event arrives.
 			SetControlsMode(PlayerControlsMode.Off);
@@ -128,12 +145,15 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		}
 
 		/// <summary>
-		/// Only action buttons and quests need per-frame updates.
+		/// Only action buttons, quests, time, date and temperature need per-frame updates.
 		/// </summary>
 		protected override void OnManualUpdate(float deltaTime)
 		{
 			_actionButtons.ManualUpdate(deltaTime);
 			_currentQuestsView.ManualUpdate(deltaTime);
+			_gameTimeWidgetView.ManualUpdate(deltaTime);
+			_gameDateWidgetView.ManualUpdate(deltaTime);
+			_gameTemperatureWidgetView.ManualUpdate(deltaTime);
 		}
 
 		/// <summary>
