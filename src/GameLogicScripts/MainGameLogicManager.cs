@@ -79,7 +79,7 @@ namespace GameLogicScripts
         }
         public void ContinueLoadingGame()
         {
-            _gameLogicStateMachine.Activate();
+            _gameLogicStateMachine.GoTo<GameLogicContinueGameInitState>();
         }
 
         public void StartNewGame()

@@ -22,9 +22,8 @@ namespace GameLogicScripts.GameScenesManagement
         public event Action<GameSceneData> OnSceneLoadComplete;
 
         /// <summary>
-        /// Needs ReferencesManager.Instance to exist. The reference is an object keyed by scene
-        /// name, each entry holding "scene_type" (Core, GameLevel or GlobalWorld, any case). An
-        /// unknown or missing type gives Core.
+        /// The reference is an object keyed by scene name, each entry holding "scene_type" (Core,
+        /// GameLevel or GlobalWorld).
         /// </summary>
         public GameScenesManager()
         {
@@ -32,58 +31,25 @@ namespace GameLogicScripts.GameScenesManagement
         }
 
         /// <summary>
-        /// Loads the scene in place of the current one. A name missing from ScenesData is logged
-        /// and still loaded, and reports itself as a Core scene.
+        /// Loads the scene in place of the current one; the name must be listed in ScenesData.
         /// </summary>
         public void LoadLevelOnAsync(string sceneName)
         {
-            GameSceneData sceneData;
-            if (!ScenesData.TryGetValue(sceneName, out sceneData))
-            {
-                Debug.LogError("Scene " + sceneName + " is not listed in ScenesData");
-                sceneData = new GameSceneData(sceneName, GameSceneType.Core);
-            }
+            GameSceneData sceneData = ScenesData[sceneName];
 
             AsyncOperation loading = SceneManager.LoadSceneAsync(sceneData.SceneName);
-            // An operation that is already done calls the handler at once.
-            loading.completed += operation => OnLoadingFinished(sceneData);
-        }
-
-        private void OnLoadingFinished(GameSceneData sceneData)
-        {
-            if (OnSceneLoadComplete != null)
-            {
-                OnSceneLoadComplete(sceneData);
-            }
+            loading.completed += operation => OnSceneLoadComplete?.Invoke(sceneData);
         }
 
         private static void InitScenesData()
         {
             ScenesData.Clear();
 
-            if (ReferencesManager.Instance == null)
-            {
-                Debug.LogError("ScenesData can't be read: ReferencesManager is not created");
-                return;
-            }
-
             string scenesText = ReferencesManager.Instance.GetReference(ReferencesNames.ScenesData);
-            if (string.IsNullOrEmpty(scenesText))
-            {
-                return;
-            }
-
             Dictionary<string, JSONObject> scenesJson = MyJsonHelper.ConvertToDictStringObject(new JSONObject(scenesText));
             foreach (var scenePair in scenesJson)
             {
-                string typeName = MyJsonHelper.GetStringField(scenePair.Value, "scene_type", string.Empty);
-
-                GameSceneType sceneType;
-                if (!Enum.TryParse(typeName, true, out sceneType) || !Enum.IsDefined(typeof(GameSceneType), sceneType))
-                {
-                    sceneType = GameSceneType.Core;
-                }
-
+                var sceneType = (GameSceneType)Enum.Parse(typeof(GameSceneType), MyJsonHelper.GetStringField(scenePair.Value, "scene_type", string.Empty));
                 ScenesData[scenePair.Key] = new GameSceneData(scenePair.Key, sceneType);
             }
         }

@@ -15,11 +15,8 @@ namespace GameLogicScripts.GameVisualManagement.Effects
         /// </summary>
         public ParticleSystem BulletTracer;
 
-        private PlayerViewController _player;
-
         public void Initialize(PlayerViewController player)
         {
-            _player = player;
         }
 
         /// <summary>

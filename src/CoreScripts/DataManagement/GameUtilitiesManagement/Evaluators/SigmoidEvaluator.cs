@@ -11,10 +11,6 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.Evaluators
         private readonly float _k;
         private readonly float _dy;
 
-        public SigmoidEvaluator() : this(Vector2.zero, Vector2.one, -0.5f)
-        {
-        }
-
         public SigmoidEvaluator(Vector2 ptA, Vector2 ptB, float steepness) : base(ptA, ptB)
         {
             // Steepness 0 gives the straight line from A to B. Negative values give an S shape

@@ -8,32 +8,17 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
     public static class VibratorWrapper
     {
         /// <summary>
-        /// Does nothing for a zero or negative duration, or while the current settings preset has
-        /// DisableVibrate set. Before the game's settings exist, the vibration goes through.
-        /// Handheld.Vibrate takes no length, so the device decides how long it lasts.
+        /// Does nothing while the player's settings have DisableVibrate set. Handheld.Vibrate takes
+        /// no length, so the device decides how long it lasts.
         /// </summary>
         public static void Vibrate(float duration)
         {
-            if (duration <= 0f || IsDisabledInSettings())
+            if (GameManager.Instance.DataManager.ResourcesManager.SettingsManager.CurrentPreset.DisableVibrate)
             {
                 return;
             }
 
             Handheld.Vibrate();
-        }
-
-        private static bool IsDisabledInSettings()
-        {
-            var gameManager = GameManager.Instance;
-            if (gameManager == null || gameManager.DataManager == null ||
-                gameManager.DataManager.ResourcesManager == null ||
-                gameManager.DataManager.ResourcesManager.SettingsManager == null)
-            {
-                return false;
-            }
-
-            var preset = gameManager.DataManager.ResourcesManager.SettingsManager.CurrentPreset;
-            return preset != null && preset.DisableVibrate;
         }
     }
 }

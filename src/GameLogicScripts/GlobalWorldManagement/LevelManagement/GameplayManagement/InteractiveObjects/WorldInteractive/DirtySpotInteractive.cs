@@ -8,10 +8,6 @@ using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive
 {
-    /// <summary>
-    /// The collider is required so the spot can be found and hit as an interactive object.
-    /// </summary>
-    [RequireComponent(typeof(Collider))]
     public partial class DirtySpotInteractive : MonoBehaviour, IBaseWorldInteractiveObject
     {
         /// <summary>

@@ -51,8 +51,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		}
 
 		/// <summary>
-		/// As with the paid tools, a target in sight is interactable (StartUse needs it) and shows
-		/// its hint; the work starts only while interact state is on.
+		/// A target in sight is interactable at once, so StartUse can begin; unlike the paid tools, the
+		/// hint is shown only while interact state is on.
 		/// </summary>
 		private void SetInteractiveObject(GameObject go, IBaseWorldInteractiveObject interactiveObject)
 		{
@@ -68,8 +68,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				if (_isInteractState)
 				{
 					_lineOfSightWorldInteractiveObject.StartInteract(SelectedItem.HandyToolsProperties.InteractionCoefficient, 8192, null);
+					ShowHint(true, _lineOfSightWorldInteractiveObject.Hint);
 				}
-				ShowHint(true, _lineOfSightWorldInteractiveObject.Hint);
 			}
 			else
 			{

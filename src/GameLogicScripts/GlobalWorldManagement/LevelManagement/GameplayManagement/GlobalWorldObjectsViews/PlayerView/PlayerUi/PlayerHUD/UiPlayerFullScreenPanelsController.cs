@@ -1,4 +1,6 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
+using CoreScripts.DisplayManagement;
+using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD
 {
@@ -16,10 +18,10 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		public void ReceiveUiEvent(UiEventBase uiEvent)
 		{
 			// A "custom_panel" in the show parameters names the panel to show in place of the host panel.
-			var message = (GameDataManagement.CommonGameUi.ConcreteUiEvents.ShowUiPanelMessage) uiEvent;
+			var message = (ShowUiPanelMessage) uiEvent;
 			object customPanel = null;
 			message.ShowParams?.TryGetValue("custom_panel", out customPanel);
-			CoreScripts.DisplayManagement.DisplayManager.Instance.ShowPanelView(customPanel as string ?? message.PanelName, message.ShowParams);
+			DisplayManager.Instance.ShowPanelView(customPanel as string ?? message.PanelName, message.ShowParams);
 		}
 
 		protected override void OnManualUpdate(float deltaTime)
