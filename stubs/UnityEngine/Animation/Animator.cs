@@ -22,7 +22,7 @@ namespace UnityEngine
         [System.NonSerialized]
         private float _clipTime;
         [System.NonSerialized]
-        private bool _playing;
+        private bool _wasActive;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -60,11 +60,11 @@ namespace UnityEngine
         /// </summary>
         internal void OnActivation()
         {
-            if (isActiveAndEnabled && !_playing && Clips.Length > 0)
+            if (isActiveAndEnabled && !_wasActive && Clips.Length > 0)
                 PlayClip(Clips[0]);
             else if (!isActiveAndEnabled)
                 _clip = null;
-            _playing = isActiveAndEnabled;
+            _wasActive = isActiveAndEnabled;
         }
 
         /// <summary>

@@ -69,11 +69,9 @@ namespace UnityEngine
                     CallMethod(b, "Update", null);
             RunInvokes();
             RunCoroutines(false);
-            foreach (var go in SceneObjects.ToArray())
-                if (!go.IsDestroyed && go.activeInHierarchy)
-                    foreach (var animator in go.Components.OfType<Animator>().ToArray())
-                        if (animator.isActiveAndEnabled)
-                            animator.Advance(FrameTime);
+            foreach (var animator in SceneObjects.ToArray().SelectMany(g => g.Components.OfType<Animator>()).ToArray())
+                if (animator.isActiveAndEnabled)
+                    animator.Advance(FrameTime);
             foreach (var b in LiveBehaviours())
                 if (Enabled.Contains(b) && Started.Contains(b) && !b.IsDestroyed)
                     CallMethod(b, "LateUpdate", null);

@@ -4,8 +4,8 @@ using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 namespace GameLogicScripts.GameDataManagement.CommonGameUi
 {
     /// <summary>
-    /// Options dialog: the settings view, spawned and initialized as the PDA's settings tab does, in a dialog whose
-    /// cancel button closes it.
+    /// Options dialog: the settings view, spawned and initialized as the PDA's settings tab does,
+    /// in a dialog whose cancel button closes it.
     /// </summary>
     public class UiOptionsDialogView : UiWarningDialogView
     {

@@ -50,7 +50,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         }
 
         /// <summary>
-        /// The income widget takes log texts only while the buttons are shown: a hidden widget cannot start its fade.
+        /// The income widget takes log texts only while the buttons are shown: a hidden widget
+        /// cannot start its fade.
         /// </summary>
         protected override void OnWidgetEnable()
         {
