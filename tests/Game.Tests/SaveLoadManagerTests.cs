@@ -46,6 +46,8 @@ namespace Game.Tests
             Assert.Equal(component.Data, readBack);
             Assert.DoesNotContain("money", File.ReadAllText(file));
             Assert.False(component.IsDirty());
+            // The player file holds no game's save: the next boot starts a new game.
+            TestGame.DeleteSave();
         }
     }
 }
