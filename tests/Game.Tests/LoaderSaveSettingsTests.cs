@@ -125,9 +125,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PdaSettingsSaveAppliesTheChangesAndTheNextBootReadsThemBack()
+        public void AfterALevelReloadPdaSettingsSaveAppliesTheChangesLogsNoErrorAndTheNextBootReadsThemBack()
         {
             TestGame.Boot();
+            MainGameLogicManager.Instance.LoadNewScene("PlayerHouseScene");
+            RunUntilLevel();
             Settings.CurrentPreset.GraphicsSettings.Reset();
             var view = OpenPdaSettings();
             var errors = ErrorsLogged;
@@ -140,6 +142,20 @@ namespace Game.Tests
             Assert.Equal(-80f, sound);
             Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
             Assert.Equal("Russian", Localization.language);
+            Engine.RunSeconds(1);
+            Click(Find<UiPlayerPdaPanel>().transform.Find("CloseButton").gameObject);
+            Engine.RunSeconds(1);
+            Click(Hud("ActionButtons/OptionsButton"));
+            Click(Find<UiIngameOptionsView>().OptionsButton.gameObject);
+            Click(Find<UiOptionsDialogView>().GetComponentInChildren<UiSettingsView>().transform.Find("SaveButton").gameObject);
+            Click(Find<UiOptionsDialogView>().CancelButton);
+            Engine.RunSeconds(1);
+            Click(Find<UiIngameOptionsView>().RespawnButton.gameObject);
+            Engine.RunFrame();
+            Click(Hud("ActionButtons/OptionsButton"));
+            Click(Find<UiIngameOptionsView>().RespawnButton.gameObject);
+            Engine.RunFrame();
+            Assert.StartsWith(Localization.Get("respawn_time_info").Split('{')[0], Hud("ActionButtons/ResourceIncome/Name").GetComponent<UILabel>().text);
             Assert.Equal(errors, ErrorsLogged);
             SettleAndQuit();
 

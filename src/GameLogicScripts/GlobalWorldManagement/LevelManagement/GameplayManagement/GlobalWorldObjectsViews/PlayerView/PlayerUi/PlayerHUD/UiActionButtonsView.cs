@@ -64,6 +64,14 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         }
 
         /// <summary>
+        /// A HUD destroyed while the buttons are shown (a level reload) leaves no widget subscribed.
+        /// </summary>
+        private void OnDestroy()
+        {
+            OnWidgetDisable();
+        }
+
+        /// <summary>
         /// Only inventory, PDA and options buttons react to clicks. The use buttons are handled through
         /// ButtonPressed.
         /// </summary>
