@@ -289,8 +289,12 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
 
                     break;
                 case 1:
-                    _lastFrameWasZoom = false;
                     Touch touch = Input.GetTouch(0);
+                    if (_lastFrameWasZoom)
+                    {
+                        _lastDragPosition = touch.position;
+                    }
+                    _lastFrameWasZoom = false;
 
                     // Later moves are followed only for the finger that began the drag.
                     if (touch.phase == TouchPhase.Began)
