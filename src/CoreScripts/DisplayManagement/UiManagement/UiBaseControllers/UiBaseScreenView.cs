@@ -25,7 +25,7 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers
         protected UIbaseTooltip _tooltipView;
 
         /// <summary>
-        /// Panels are added but never removed here, so destroyed panels stay in this list.
+        /// Panels are added here; destroyed panels are dropped from this list on update.
         /// </summary>
         private readonly List<UiBasePanelView> _openedPanelViews = new List<UiBasePanelView>();
 
@@ -41,6 +41,8 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers
         public void ManualUpdate(float deltaTime)
         {
             OnManualUpdate(deltaTime);
+
+            _openedPanelViews.RemoveAll(panelView => panelView == null);
 
             foreach (UiBasePanelView sceenView in _openedPanelViews)
             {
@@ -112,9 +114,10 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers
             }
             else
             {
-                // The new tooltip is not stored in _tooltipView, so here it will not be reused
+                // The new tooltip is stored in _tooltipView so it can be reused
                 // later.
-                return CreateTooltipView(tooltipType, dataModel, showParams);
+                _tooltipView = CreateTooltipView(tooltipType, dataModel, showParams);
+                return _tooltipView;
             }
         }
 
