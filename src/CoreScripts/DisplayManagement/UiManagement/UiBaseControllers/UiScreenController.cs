@@ -34,7 +34,7 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers
             if (_openedScreenView != null)
             {
                 _openedScreenView.ManualUpdate(deltaTime);
-                foreach (var dialogView in _openedDialogViews)
+                foreach (var dialogView in _openedDialogViews.ToArray())
                     dialogView.ManualUpdate(deltaTime);
             }
         }
