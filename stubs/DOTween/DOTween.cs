@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DG.Tweening.DOTween (library not available here): makes tweens and runs them from a hidden object on the engine's frame loop.
+// Stand-in for DOTween's DG.Tweening.DOTween (library not available here): makes and kills tweens and runs them from a hidden object on the engine's frame loop.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -37,6 +37,12 @@ namespace DG.Tweening
                     color.a = start + (endAlpha - start) * t;
                     setter(color);
                 });
+        }
+
+        /// <summary>Kills every tween whose target is targetOrId; returns how many.</summary>
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            return TweenManager.KillByTarget(targetOrId, complete);
         }
 
         public static Sequence Sequence()

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DG.Tweening shortcut and settings extensions (library not available here): DOLocalMove, DOScale, DOLocalRotate, DOPunchScale, DOColor, DOKill, SetEase, SetDelay, SetLoops, OnStart, OnComplete, OnKill, Kill, Play.
+// Stand-in for DOTween's DG.Tweening shortcut and settings extensions (library not available here): DOLocalMove, DOScale, DOLocalRotate, DOPunchScale, DOColor, DOKill, SetEase, SetDelay, SetLoops, SetTarget, OnStart, OnComplete, OnKill, Kill, Play.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -154,6 +154,13 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T tween, int loops) where T : Tween
         {
             tween.Loops = loops == 0 ? 1 : loops;
+            return tween;
+        }
+
+        /// <summary>The object that DOTween.Kill(target) finds the tween by.</summary>
+        public static T SetTarget<T>(this T tween, object target) where T : Tween
+        {
+            tween.Target = target;
             return tween;
         }
 

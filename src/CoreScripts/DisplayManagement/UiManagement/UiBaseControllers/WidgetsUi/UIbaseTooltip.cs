@@ -25,7 +25,9 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi
 
         protected override void OnWidgetEnable()
         {
-            DOTween.ToAlpha(() => _rootWidget.color, value => _rootWidget.color = value, 1, 0.2f);
+            DOTween.Kill(_rootWidget);
+            DOTween.ToAlpha(() => _rootWidget.color, value => _rootWidget.color = value, 1, 0.2f)
+                .SetTarget(_rootWidget);
         }
 
         /// <summary>
@@ -34,7 +36,9 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi
         /// </summary>
         protected override void OnWidgetDisable()
         {
+            DOTween.Kill(_rootWidget);
             DOTween.ToAlpha(() => _rootWidget.color, value => _rootWidget.color = value, 0f, 0.2f)
+                .SetTarget(_rootWidget)
                 .OnComplete(
                     () =>
                     {
