@@ -78,7 +78,7 @@ namespace CoreScripts.InputManagement.ConcreteInputControllers
                     new GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents.UiJoystickMoveMessage("OnJoystickMove", touchViewportPos));
 
                 // Gives a stick value of length up to 1; an offset of 0.025 along x sends 0.5.
-                OnJoystickLeftInputChanged(viewportOffset / MAX_JOYSTICK_PIXEL_OFFSET);
+                OnJoystickLeftInputChanged(new Vector2(viewportOffset.x, viewportOffset.y / UICamera.currentCamera.aspect) / MAX_JOYSTICK_PIXEL_OFFSET);
             }
             else if (touchInfo == _rightFingerTouch)
             {
