@@ -63,6 +63,7 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderMan
 			// load.
 			model.ItemName = Item.Names[0];
 			model.Amount = _amount.Value;
+			model.Condition = Condition;
 		    model.LastShowingTime = LastShowingTime.ToString();
 
 			return model;
