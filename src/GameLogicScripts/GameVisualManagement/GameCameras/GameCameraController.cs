@@ -36,9 +36,9 @@ namespace GameLogicScripts.GameVisualManagement.GameCameras
             _gameCamera.clearFlags = cameraMode.CamClearFlags;
             _gameCamera.backgroundColor = cameraMode.BackgroundColor;
             
-            // Needs a CameraFogLayer on the same object. Fog starts at a fraction of the near
+            // Only with a CameraFogLayer on the same object. Fog starts at a fraction of the near
             // plane: near 0.3 and percent 2 give a fog start of 0.6.
-            if (cameraMode.FogControlFromCameraMode)
+            if (cameraMode.FogControlFromCameraMode && _cameraFog != null)
             {
                 _cameraFog.FogStartDistance = cameraMode.StartDrawDistance * cameraMode.DistPercentWhenStartFog;
                 _cameraFog.FogEndDistance = cameraMode.EndDrawDistance;
