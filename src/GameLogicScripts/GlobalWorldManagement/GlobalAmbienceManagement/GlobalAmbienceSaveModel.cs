@@ -21,8 +21,9 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalAmbienceManagement
         {
             CurrentCycleTime = MyJsonHelper.GetFloatField(jsonObj, "CurrentCycleTime", 450);
             CurrentGameDay = MyJsonHelper.GetIntField(jsonObj, "CurrentGameDay", 122);
-            // A missing stamp defaults to now, which means zero offline time.
-            LogoutTs = DateTime.Parse(MyJsonHelper.GetStringField(jsonObj, "LogoutTs", DateTime.Now.ToString()));
+            // A missing or unreadable stamp defaults to now, which means zero offline time.
+            DateTime logoutTs;
+            LogoutTs = DateTime.TryParse(MyJsonHelper.GetStringField(jsonObj, "LogoutTs", DateTime.Now.ToString()), out logoutTs) ? logoutTs : DateTime.Now;
         }
 
         public JSONObject GetSerializedJson()
