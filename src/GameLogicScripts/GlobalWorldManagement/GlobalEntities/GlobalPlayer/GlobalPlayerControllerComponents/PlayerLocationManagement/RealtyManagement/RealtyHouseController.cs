@@ -295,8 +295,8 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
 
         /// <summary>
         /// Share of dirt and garbage still left relative to the start, clamped to 0..1 and passed
-        /// through a sigmoid. When both start counts are zero the ratio is 0/0 or infinite before
-        /// the clamp.
+        /// through a sigmoid. When both start counts are zero, no dirt left counts as 0 and any
+        /// dirt left counts as 1.
         /// </summary>
         public float GetDirtAndGarbageCoefficient(int currentDirtCount, int currentGarbageCount)
         {
@@ -304,6 +304,11 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
             {
                 _evaluator = new SigmoidEvaluator(Vector2.zero, 
                     Vector2.one, -0.599f);
+            }
+
+            if (StartDirtCount + StartGarbageCount == 0)
+            {
+                return _evaluator.Evaluate(currentDirtCount + currentGarbageCount > 0 ? 1f : 0f);
             }
 
             return _evaluator.Evaluate(
