@@ -60,7 +60,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             if (model == null)
             {
-                var t = AssetResourcesManager.InstantiateFromReferenceScaleSaving(SelectedItem.Item.PrefabsProperties.Prefab, HandsController.WeaponPlacer);
+                var t = AssetResourcesManager.InstantiateFromReferenceScaleSaving(SelectedItem.Item.PrefabsProperties.InHandPrefab, HandsController.WeaponPlacer);
                 model = t.GetComponent<PlayerPdaController>();
                 
                 model.Initialize();
