@@ -116,6 +116,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                 if (hit.collider.gameObject != _lineOfSightGameObject)
                 {
                     _lineOfSightGameObject = hit.collider.gameObject;
+                    SetInteractiveObject(_lineOfSightGameObject, null);
                     var interactive = hit.collider.GetComponent<IBaseWorldInteractiveObject>();
                     if (interactive != null)
                     {
