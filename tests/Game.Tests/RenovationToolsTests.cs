@@ -76,12 +76,13 @@ namespace Game.Tests
             return null;
         }
 
-        /// <summary>Holds the HUD's use button for the given seconds.</summary>
-        private static void Use(float seconds)
+        /// <summary>Holds the HUD's use button for the given seconds, after whileHeld has run.</summary>
+        private static void Use(float seconds, System.Action whileHeld = null)
         {
             var panel = Object.FindObjectOfType<UiPlayerControlsPanel>();
             var use = panel.transform.Find("ActionButtons/UseButton").gameObject;
             UIEventListener.Get(use).onPress(use, true);
+            whileHeld?.Invoke();
             Engine.RunSeconds(seconds);
             UIEventListener.Get(use).onPress(use, false);
             Engine.RunFrames(2);
@@ -230,7 +231,18 @@ namespace Game.Tests
             Assert.Equal(50, HardCurrency.Instance.GetTotalMoneyAmount());
 
             SetMoney(200);
+            // Turning to the ceiling, which takes no tiles, while use is held stops the job on the wall.
             Aim(new Vector3(3, 0.05f, 0.8f), new Vector3(3, 2.8f, 0)); // the tool weighs the money when the wall comes into sight
+            AimAtBathroomWall();
+            Use(4f, () =>
+            {
+                Engine.RunSeconds(0.5f);
+                Aim(new Vector3(3, 0.05f, 0.8f), new Vector3(3, 2.8f, 0));
+            });
+            Assert.Equal("putty_wall", Finish(wall));
+            Assert.Equal(200, HardCurrency.Instance.GetTotalMoneyAmount());
+
+            Aim(new Vector3(3, 0.05f, 0.8f), new Vector3(3, 2.8f, 0));
             AimAtBathroomWall();
             Use(4f);
             Assert.Equal("tile_ceramic_white", Finish(wall));

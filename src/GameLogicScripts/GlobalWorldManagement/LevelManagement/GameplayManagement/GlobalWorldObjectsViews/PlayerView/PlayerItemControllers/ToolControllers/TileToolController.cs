@@ -118,6 +118,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 						return;
 					}
 					_lineOfSightGameObject = hit.collider.gameObject;
+					SetInteractiveObject(_lineOfSightGameObject, null);
 					// IsEnoughMoney is reset on each new target and only recomputed for objects
 					// without flag 1.
 					IsEnoughMoney = false;
