@@ -98,6 +98,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 						return;
 					}
 					_lineOfSightGameObject = hit.collider.gameObject;
+					SetInteractiveObject(_lineOfSightGameObject, null);
 					IsEnoughMoney = false;
 					IBaseWorldInteractiveObject worldInteractiveObject = hit.collider.GetComponent<IBaseWorldInteractiveObject>();
 					if (worldInteractiveObject != null)
