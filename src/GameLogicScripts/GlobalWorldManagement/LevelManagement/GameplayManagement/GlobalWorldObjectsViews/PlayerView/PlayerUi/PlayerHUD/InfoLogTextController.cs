@@ -29,6 +29,11 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
         }
 
+        private void OnDisable()
+        {
+            _canInterrupt = true;
+        }
+
         IEnumerator ShowTextCoroutine()
         {
             _canInterrupt = false;
