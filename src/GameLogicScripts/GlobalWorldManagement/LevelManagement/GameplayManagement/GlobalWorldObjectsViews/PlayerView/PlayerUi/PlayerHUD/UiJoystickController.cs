@@ -46,7 +46,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		/// </summary>
 		private void OnJoystickMove(Vector2? touchPosition)
 		{
-			if (touchPosition == null || touchPosition != Vector2.zero)
+			if (touchPosition != null && touchPosition != Vector2.zero)
 			{
 				// The input is shifted by half the viewport, so a viewport point of (0.5, 0.5)
 				// maps to the centre, then scaled to UI pixels to match the panel's local space.
