@@ -260,6 +260,11 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         public void SetWallHoles(List<BrickHoleInteractive> newHoles)
         {
+            if (CurrentSurfaceState == SurfaceState.WithHoles && newHoles.Count > 0)
+            {
+                ClearHoles();
+            }
+
             _holes = newHoles;
             // An empty hole list leaves the state unchanged but still replaces the stored list.
             if (_holes.Count > 0)
@@ -277,16 +282,16 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
 
             var newState = item.SurfaceProperties.SurfaceType;
-            if (newState == SurfaceState.WithHoles)
+            if (newState == SurfaceState.WithHoles && CurrentSurfaceState != SurfaceState.WithHoles)
             {
                 // Remembers the finish under the holes so saving can store it and not the holed
                 // state.
                 _beforeWithHolesItem = AppliedItem;
             }
 
-            // Leaving or re-entering the holed state removes every hole from the wall and empties
+            // Leaving the holed state removes every hole from the wall and empties
             // the list.
-            if (CurrentSurfaceState == SurfaceState.WithHoles)
+            if (CurrentSurfaceState == SurfaceState.WithHoles && newState != SurfaceState.WithHoles)
             {
                 ClearHoles();
             }
@@ -345,6 +350,11 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         private void ClearHoles()
         {
+            if (_holes == null)
+            {
+                return;
+            }
+
             foreach (var hole in _holes)
             {
                 hole.RemoveFromWall();
