@@ -91,12 +91,12 @@ namespace Game.Tests
             public void ReceiveMessage(BaseEventBusMessage message) => Received.Add(message);
         }
 
-        private static int FurnitureCost()
+        private static (float Comfort, int Cost) FurnitureComfortAndCost()
         {
             float comfort = 0;
             var cost = 0;
             LevelManager.Instance.GameplayManager.FurnitureItemsManager.GetItemsComfortCoefficientAndTotalCost(ref comfort, ref cost);
-            return cost;
+            return (comfort, cost);
         }
 
         /// <summary>Picks the table, aims at the floor point, turns it once clockwise and presses use.</summary>
@@ -118,6 +118,7 @@ namespace Game.Tests
             Boot(500);
             var places = new Listener(Topic.HouseEvents);
             var logged = FirebaseAnalytics.RecordedEvents.Count(e => e.Name == "PlaceItem");
+            var oneTable = FurnitureComfortAndCost().Comfort; // the template's table
             Pick("table_wooden");
             Aim(new Vector3(0, 0, -1.5f), new Vector3(0.52f, 0, 0.83f));
             var template = Assert.Single(All<FurnitureItemTemplateController>());
@@ -129,7 +130,8 @@ namespace Game.Tests
             Near(new Vector3(0.5f, 0, 0.8f), table.transform.position);
             Assert.Equal(15f, table.transform.eulerAngles.y, 2);
             Assert.Equal(500 - 150, HardCurrency.Instance.GetTotalMoneyAmount());
-            Assert.Equal(2 * 150, FurnitureCost());
+            Assert.Equal(2 * 150, FurnitureComfortAndCost().Cost);
+            Assert.True(FurnitureComfortAndCost().Comfort > oneTable); // a second copy adds comfort
             var placed = Assert.IsType<ItemPlaceMessage>(Assert.Single(places.Received));
             Assert.Equal(logged + 1, FirebaseAnalytics.RecordedEvents.Count(e => e.Name == "PlaceItem"));
 
@@ -190,7 +192,7 @@ namespace Game.Tests
             Assert.Equal(15f, table.transform.eulerAngles.y, 2);
             Assert.Equal(0, table.gameObject.layer);
             Assert.Equal(500 - 150, HardCurrency.Instance.GetTotalMoneyAmount());
-            Assert.Equal(2 * 150, FurnitureCost());
+            Assert.Equal(2 * 150, FurnitureComfortAndCost().Cost);
         }
 
         [Fact]
@@ -205,7 +207,7 @@ namespace Game.Tests
             Engine.RunFrames(2);
             Assert.Single(All<FurnitureItemPlacedController>());
             Assert.Equal(350 + 120, HardCurrency.Instance.GetTotalMoneyAmount());
-            Assert.Equal(150, FurnitureCost());
+            Assert.Equal(150, FurnitureComfortAndCost().Cost);
         }
 
         /// <summary>Travels to the house at the named location (its rooms built as the test house) and runs until its level is up.</summary>
@@ -244,7 +246,7 @@ namespace Game.Tests
             Assert.Empty(All<WallFurnitureItemPlacedController>());
             GoToHouse(home);
             Assert.Contains(All<FurnitureItemPlacedController>(), f => Vector3.Distance(f.transform.position, new Vector3(0.5f, 0, 0.8f)) < 0.001f);
-            Assert.Equal(2 * 150, FurnitureCost());
+            Assert.Equal(2 * 150, FurnitureComfortAndCost().Cost);
             Near(new Vector3(0.5f, 1.5f, 2f), Assert.Single(All<WallFurnitureItemPlacedController>()).transform.position);
             Near(new Vector3(0.5f, 2.8f, 0.5f), Assert.Single(All<CeilingItemPlacedController>()).transform.position);
             Near(new Vector3(1f, 0, -0.45f), Assert.Single(All<SurfacePlacingItemPlacedController>()).transform.position);

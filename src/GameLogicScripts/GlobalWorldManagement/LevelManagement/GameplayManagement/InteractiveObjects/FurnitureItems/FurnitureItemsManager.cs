@@ -117,9 +117,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             foreach (KeyValuePair<ItemBase,int> itemBasePair in items)
             {
                 // Copies are clamped to 1 to 10 and scaled to 0 to 1, so one copy evaluates at 0
-                // and ten or more at 1. Each distinct item adds its comfort scaled by the
-                // evaluator's value.
-                comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(itemBasePair.Value,1,10) -1f) / 9f) * itemBasePair.Key.BaseProperties.ComfortCoefficient;
+                // and ten or more at 1. Each copy adds its item's comfort scaled by the
+                // evaluator's value at that copy's position.
+                for (int copy = 1; copy <= itemBasePair.Value; copy++)
+                {
+                    comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(copy,1,10) -1f) / 9f) * itemBasePair.Key.BaseProperties.ComfortCoefficient;
+                }
             }
         }
 
