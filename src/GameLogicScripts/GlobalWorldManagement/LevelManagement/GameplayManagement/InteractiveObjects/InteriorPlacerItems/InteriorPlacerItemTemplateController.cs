@@ -95,6 +95,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             if (HardCurrency.Instance.PayPrice(SelectedItem.BaseProperties.ShopPrice.Value)) {
                 SoundManager.Instance.PlayGameFxForced("money");
                 _currentPlacer.PlaceItemHere(SelectedItem);
+                _currentPlacer = null;
 
                 // Placements made while the player is working are not sent to analytics.
                 if (!GlobalWorldController.Instance.EntityManager.PlayerController.CurrentLocationManager.PlayerWorkController.IsOnWorkNow()) {
