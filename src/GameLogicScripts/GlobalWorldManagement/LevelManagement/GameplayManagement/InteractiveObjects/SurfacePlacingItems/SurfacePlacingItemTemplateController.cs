@@ -72,6 +72,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             SetTemplateColor(Color.red);
 
             _currentRoomId = string.Empty;
+            _lastCheckedGameObject = null;
         }
 
         public void SetMoveSurfacePlacingData(SurfacePlacingItemPlacedController controller)
