@@ -51,6 +51,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement
             // Skipped when no level was loaded, for example when leaving the world map, because
             // the subsystems are then null.
             if (!_onLocation) return;
+            _onLocation = false;
 
             // Pooled objects are destroyed first, before gameplay teardown, while the pool root
             // still exists in the outgoing scene.
