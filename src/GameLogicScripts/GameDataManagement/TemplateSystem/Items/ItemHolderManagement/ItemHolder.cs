@@ -34,8 +34,9 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderMan
             Condition = saveModel.Condition;
 
             var timeString = saveModel.LastShowingTime;
-            // A missing or empty saved time falls back to the current time.
-            LastShowingTime = string.IsNullOrEmpty(timeString) ? DateTime.Now : Convert.ToDateTime(timeString);
+            // A missing, empty or unreadable saved time falls back to the current time.
+            DateTime lastShowingTime;
+            LastShowingTime = DateTime.TryParse(timeString, out lastShowingTime) ? lastShowingTime : DateTime.Now;
         }
 
 		public static ItemHolderNull ItemHolderNull = new ItemHolderNull();
