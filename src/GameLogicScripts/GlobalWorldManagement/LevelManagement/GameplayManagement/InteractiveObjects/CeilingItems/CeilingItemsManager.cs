@@ -96,9 +96,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             foreach (var item in allItems)
             {
-                // Each item's count is clamped to 1..10 and mapped to 0..1: 1 copy gives 0, 10
-                // copies give 1, 4 copies give 0.333.
-                comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(item.Value, 1, 10) - 1) / 9f) * item.Key.BaseProperties.ComfortCoefficient;
+                // Each copy's position is clamped to 1..10 and mapped to 0..1: the first copy gives
+                // 0, the tenth and later give 1, the fourth gives 0.333.
+                for (int copy = 1; copy <= item.Value; copy++)
+                {
+                    comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(copy, 1, 10) - 1) / 9f) * item.Key.BaseProperties.ComfortCoefficient;
+                }
             }
         }
 

@@ -97,9 +97,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             foreach (var item in templatedData)
             {
-                // The copy count is clamped to 1..10 and mapped to 0..1. For example, 4 copies
-                // give (4-1)/9 ≈ 0.33. The weight is applied once per item type, not per copy.
-                comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(item.Value, 1, 10) - 1) / 9f) * item.Key.BaseProperties.ComfortCoefficient;
+                // Each copy's position is clamped to 1..10 and mapped to 0..1. For example, the
+                // fourth copy gives (4-1)/9 ≈ 0.33. The weight is applied once per copy.
+                for (int copy = 1; copy <= item.Value; copy++)
+                {
+                    comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(copy, 1, 10) - 1) / 9f) * item.Key.BaseProperties.ComfortCoefficient;
+                }
             }
         }
 
