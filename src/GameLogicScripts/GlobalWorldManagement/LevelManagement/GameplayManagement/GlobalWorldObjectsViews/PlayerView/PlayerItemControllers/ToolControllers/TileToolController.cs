@@ -127,12 +127,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 					{
 						int currentInteractionType = worldInteractiveObject.InteractiveType;
 
-						if (!currentInteractionType.IsSet(1))
+						if (!currentInteractionType.IsSet(InteractiveObjectTypes.NON_INTERACTIVE))
 						{
 							IsEnoughMoney = HardCurrency.Instance.GetTotalMoneyAmount() >= SelectedItem.BaseProperties.ShopPrice.Value;
 							string hintMessage;
 
-							if (worldInteractiveObject.InteractiveType.IsSet(4096))
+							if (worldInteractiveObject.InteractiveType.IsSet(ConstHelper.ToolSetTile))
 							{
 								var interactiveSurface = _lineOfSightGameObject.GetComponent<InteractiveSurface>();
 								if (interactiveSurface != null)
@@ -141,7 +141,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 									// in its surface properties.
 									if (SelectedItem.SurfaceProperties.BuildingParts.Contains(interactiveSurface.BuildingPart))
 									{
-										interactiveSurface.CurrentInteractionType = 4096;
+										interactiveSurface.CurrentInteractionType = ConstHelper.ToolSetTile;
 										// A surface with holes qualifies only once its holes are
 										// puttied; any other state qualifies directly.
 										if (interactiveSurface.CurrentSurfaceState == SurfaceState.WithHoles && interactiveSurface.CheckHolesIsPuttied() || interactiveSurface.CurrentSurfaceState != SurfaceState.WithHoles)
@@ -153,7 +153,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 													// still shows.
 													if (IsEnoughMoney)
 													{
-														SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, 4096, SelectedItem);
+														SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, ConstHelper.ToolSetTile, SelectedItem);
 													}
 													CanInteract = true;
 													hintMessage = string.Format("{0} {1}$", Localization.Get(worldInteractiveObject.Hint), SelectedItem.BaseProperties.ShopPrice.Value);
@@ -166,7 +166,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 													{
 														if (IsEnoughMoney)
 														{
-															SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, 4096, SelectedItem);
+															SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, ConstHelper.ToolSetTile, SelectedItem);
 														}
 														CanInteract = true;
 														hintMessage = string.Format("{0} {1}$", Localization.Get(worldInteractiveObject.Hint), SelectedItem.BaseProperties.ShopPrice.Value);
@@ -214,9 +214,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				}
 			}
 			ShowHint(false, null);
-			// The 1 is overwritten at once, because SetInteractiveObject sets the type to its
-			// default of -1.
-			_objectInteractiveType = 1;
+			// NON_INTERACTIVE is overwritten at once, because SetInteractiveObject sets the type
+			// to its default of -1.
+			_objectInteractiveType = InteractiveObjectTypes.NON_INTERACTIVE;
 			SetInteractiveObject(null, null);
 		}
 

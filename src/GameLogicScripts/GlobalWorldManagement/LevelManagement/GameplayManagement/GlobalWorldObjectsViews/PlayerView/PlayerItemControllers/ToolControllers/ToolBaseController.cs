@@ -3,6 +3,7 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerViewComponents;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.ObjectPooling;
 using UnityEngine;
 
@@ -76,13 +77,13 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		{
 			// Each check is tested in order, so the first match wins: the combined flags 64, 2048
 			// and 4096 together take precedence over 512 and 16. If none match, the hint is empty.
-			if (interactType.IsSet(64) &&
-			    interactType.IsSet(2048) &&
-				interactType.IsSet(4096))
+			if (interactType.IsSet(ConstHelper.ToolPainting) &&
+			    interactType.IsSet(ConstHelper.ToolWallpapering) &&
+				interactType.IsSet(ConstHelper.ToolSetTile))
 			{
 				return "ui-hint_need_wallpapers_or_paint_or_tile";
 			}
-			if (interactType.IsSet(512))
+			if (interactType.IsSet(InteractiveObjectTypes.TOOL_INTERACT_APPLY_PUTTY))
 			{
 				return "ui-hint_need_putty";
 			}

@@ -105,12 +105,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 					{
 						int currentInteractionType = worldInteractiveObject.InteractiveType;
 
-						if (!currentInteractionType.IsSet(1))
+						if (!currentInteractionType.IsSet(InteractiveObjectTypes.NON_INTERACTIVE))
 						{
 							IsEnoughMoney = HardCurrency.Instance.GetTotalMoneyAmount() >= SelectedItem.BaseProperties.ShopPrice.Value;
 							string hintMessage;
 
-							if (worldInteractiveObject.InteractiveType.IsSet(2048))
+							if (worldInteractiveObject.InteractiveType.IsSet(ConstHelper.ToolWallpapering))
 							{
 								var interactiveSurface = _lineOfSightGameObject.GetComponent<InteractiveSurface>();
 								if (interactiveSurface != null)
@@ -118,7 +118,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 									// The interaction type is written before the building-part
 									// check, so it is set even on surfaces this wallpaper can't be
 									// applied to.
-									interactiveSurface.CurrentInteractionType = 2048;
+									interactiveSurface.CurrentInteractionType = ConstHelper.ToolWallpapering;
 									if (SelectedItem.SurfaceProperties.BuildingParts.Contains(interactiveSurface.BuildingPart))
 									{
 										if (interactiveSurface.CurrentSurfaceState == SurfaceState.WithHoles && interactiveSurface.CheckHolesIsPuttied() || interactiveSurface.CurrentSurfaceState != SurfaceState.WithHoles)
@@ -127,7 +127,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 											{
 												if (IsEnoughMoney)
 												{
-													SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, 2048, SelectedItem);
+													SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, ConstHelper.ToolWallpapering, SelectedItem);
 												}
 												CanInteract = true;
 												hintMessage = string.Format("{0} {1}$", Localization.Get(worldInteractiveObject.Hint),
@@ -143,7 +143,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 												{
 													if (IsEnoughMoney)
 													{
-														SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, 2048, SelectedItem);
+														SetInteractiveObject(_lineOfSightGameObject, worldInteractiveObject, ConstHelper.ToolWallpapering, SelectedItem);
 													}
 													CanInteract = true;
 													hintMessage = string.Format("{0} {1}$", Localization.Get(worldInteractiveObject.Hint), SelectedItem.BaseProperties.ShopPrice.Value);
@@ -191,7 +191,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				}
 			}
 			ShowHint(false, null);
-			_objectInteractiveType = 1;
+			_objectInteractiveType = InteractiveObjectTypes.NON_INTERACTIVE;
 			SetInteractiveObject(null, null);
 		}
 
