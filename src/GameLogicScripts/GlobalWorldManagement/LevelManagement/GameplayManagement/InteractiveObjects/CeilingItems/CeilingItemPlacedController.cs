@@ -33,7 +33,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         /// <summary>
         /// Returns 1 while the item is being moved and 2 otherwise.
         /// </summary>
-        public int InteractiveType => _isMovingNow ? 1 : 2;
+        public int InteractiveType => _isMovingNow ? (int) BaseInteractiveObject.InteractType.Move : (int) BaseInteractiveObject.InteractType.Place;
 
         public string Hint => Localization.Get("ui-hint_move_item");
 

@@ -30,7 +30,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         public int InteractiveType
         {
             // While the item is being moved it reports type 1; otherwise it reports 2.
-            get { return _isMovingNow ? 1 : 2; }
+            get { return _isMovingNow ? (int) BaseInteractiveObject.InteractType.Move : (int) BaseInteractiveObject.InteractType.Place; }
         }
 
         public string Hint
