@@ -178,6 +178,10 @@ namespace Game.Tests
 
             Assert.True(living.GetDirtySpotsCountInThisRoom() > 0 && living.GetGarbageCountInThisRoom() > 0);
             Assert.True(bathroom.GetDirtySpotsCountInThisRoom() > 0 && bathroom.GetGarbageCountInThisRoom() > 0);
+            // Dirt on the floor lies flat on it: its spin keeps it facing into the floor.
+            var floorDirt = living.Floors[0].InteractiveSurface.MeshFilter.GetComponentsInChildren<DirtySpotInteractive>();
+            Assert.NotEmpty(floorDirt);
+            Assert.All(floorDirt, spot => Assert.Equal(-1f, spot.transform.forward.y, 3));
             Assert.Equal(0, bathroom.GetWallHolesCounInThisRoom());
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<NoPlaceableZone>());
         }

@@ -216,7 +216,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheOptionsDialogAppliesTheSavedSettingsAndItsCloseButtonLeavesTheOptionsView()
+        public void TheOptionsDialogAppliesTheSettingsOnSaveAndOnSaveAndExitAndItsCloseButtonLeavesTheOptionsView()
         {
             TestGame.Boot();
             Settings.CurrentPreset.GraphicsSettings.Reset();
@@ -228,6 +228,10 @@ namespace Game.Tests
             Click(view.transform.Find("SaveButton").gameObject);
             Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
             Assert.Contains("\"shadows\":0", PlayerPrefs.GetString("SavedGameSettings"));
+            Click(view.transform.Find("ShadowsButton").gameObject);
+            Click(view.transform.Find("SaveAndExitButton").gameObject);
+            Assert.NotEqual(ShadowQuality.Disable, QualitySettings.shadows);
+            Assert.Contains("\"shadows\":2", PlayerPrefs.GetString("SavedGameSettings"));
 
             Click(dialog.CancelButton);
             Engine.RunSeconds(1);

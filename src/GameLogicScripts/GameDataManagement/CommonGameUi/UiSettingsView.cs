@@ -14,7 +14,8 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi
 {
     /// <summary>
     /// Settings panel: loads the current preset into the toggles, keeps labels and the quality bar
-    /// in step as they change, and writes everything back only when Save is clicked.
+    /// in step as they change, and writes everything back only when Save or Save and exit is
+    /// clicked.
     /// </summary>
     public class UiSettingsView : UiBaseWidgetView, IUiButtonLinkedView
     {
@@ -190,8 +191,7 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi
             else if (button == _saveAndExitButton)
             {
                 _saveAndExitButton.TweenPressAnimation();
-                // This button only publishes a save event; it does not write the settings shown in
-                // this panel.
+                WriteSettings();
                 EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGame", null));
             }
             else if (button == _musicToggleButton)

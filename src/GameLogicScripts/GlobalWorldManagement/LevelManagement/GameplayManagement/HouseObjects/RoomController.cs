@@ -465,7 +465,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                 Transform garbageTransform = garbageObject.transform;
                 garbageTransform.position = position;
                 garbageTransform.up = meshFilter.transform.rotation * points[i].Normal;
-                garbageTransform.Rotate(garbageTransform.up, (float)Random.Range(0, 360), Space.Self);
+                garbageTransform.Rotate(Vector3.up, (float)Random.Range(0, 360), Space.Self);
 
                 GarbageInteractive garbageInteractive = garbageObject.GetComponent<GarbageInteractive>();
                 garbageInteractive.Initialize("GarbageHeapPrefab", UniqueId);
@@ -531,7 +531,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                 // The decal's forward axis points into the surface, along the inverted world
                 // normal.
                 dirtyTransform.forward = meshFilter.transform.rotation * -points[i].Normal;
-                dirtyTransform.Rotate(dirtyTransform.forward, (float)Random.Range(0, 360), Space.Self);
+                dirtyTransform.Rotate(Vector3.forward, (float)Random.Range(0, 360), Space.Self);
                 dirtyTransform.localScale = Vector3.one * Random.Range(0.8f, 1.25f);
                 
                 DecalController decal = dirtyObject.GetComponent<DecalController>();
