@@ -35,12 +35,13 @@ namespace CoreScripts.DisplayManagement
         /// </summary>
         public void Initialize()
         {
-            // A second manager logs an error and destroys its own object, but execution continues
-            // and Instance is still reassigned to this one.
+            // A second manager logs an error, destroys its own object and stops, so Instance keeps
+            // the first one.
             if (Instance != null)
             {
                 Debug.LogError("Attempt of creating second Display Manager");
                 Destroy(gameObject);
+                return;
             }
 
             Instance = this;

@@ -176,7 +176,7 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
 
             if (_camera.orthographic)
             {
-                _camera.orthographicSize = Mathf.Clamp(_camera.fieldOfView - (offset * speed), BoundsY[0], BoundsY[1]);
+                _camera.orthographicSize = Mathf.Clamp(_camera.orthographicSize - (offset * speed), BoundsY[0], BoundsY[1]);
             }
             else
             {

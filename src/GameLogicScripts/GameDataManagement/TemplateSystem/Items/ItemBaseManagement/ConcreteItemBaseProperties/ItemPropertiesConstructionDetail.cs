@@ -111,6 +111,14 @@ namespace GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManag
             {
                 return ConstructionObjectType.FoundationFenceRounded;
             }
+            else if (constructionName == "foundation_fence")
+            {
+                return ConstructionObjectType.FoundationFence;
+            }
+            else if (constructionName == "door")
+            {
+                return ConstructionObjectType.Door;
+            }
             else if (constructionName == "elevator_shaft")
             {
                 return ConstructionObjectType.ElevatorShaft;

@@ -80,6 +80,8 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         {
             if (baseMessage.MessageType != Topic.PlayerStatsEvents) return;
             if (baseMessage.MessageName != _statName) return;
+            // The stats event carries the changed stat as its data.
+            _stat = baseMessage.CustomData as PlayerStatChanging;
             // Skips redraws unless the rounded value changes, so 50.2 to 50.4 leaves the label
             // alone.
             if (_lastValue == Mathf.RoundToInt(_stat.CurrentValue)) return;

@@ -90,7 +90,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
 
         /// <summary>
         /// An empty slot hides the icon and clears the label; otherwise the button shows the icon
-        /// and the item's name key.
+        /// and the item's localized name.
         /// </summary>
         void RefreshView(UiButtonController slotButtonToRefresh, ItemHolderSlot slot)
         {
@@ -103,8 +103,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
             else
             {
                 slotButtonToRefresh.SetIconSprite(item.Item.BaseProperties.Icon);
-                // The raw localization key is set here, not the text returned by Localization.Get.
-                slotButtonToRefresh.SetLabelText(item.Item.BaseProperties.LocalizedName);
+                slotButtonToRefresh.SetLabelText(Localization.Get(item.Item.BaseProperties.LocalizedName));
             }
         }
     }
